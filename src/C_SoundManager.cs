@@ -1,0 +1,9 @@
+using UnityEngine;
+using GameDefine;
+
+public class C_SoundManager : MonoBehaviour {    
+    private void PlayMainMenuBGM()
+    {
+        
+    }
+}

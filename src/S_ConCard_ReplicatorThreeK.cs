@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Replicator card with an area-of-effect marker during drag.
+/// </summary>
+public class S_ConCard_ReplicatorThreeK : S_ConsumableCard
+{
+    public GameObject unitInstance;
+
+    private Image _imgTargetAoe;
+
+    public override void SpecificCardInitialize()
+    {
+        _imgTargetAoe = transform.FindChild("Img_TargetAoE").GetComponent<Image>();
+        _imgTargetAoe.enabled = false;
+    }
+
+    public override void OnCardDragBegin(PointerEventData eventData)
+    {
+        _imgTargetAoe.enabled = true;
+    }
+
+    public override void OnCardDragEnd(PointerEventData eventData)
+    {
+        if (!CardInSlotReturnBorder())
+        {
+            _towerControl.OnConsumableCardActivated(this);
+            IncrementConsumableCount(-1);
+        }
+
+        // The marker hides on every drag end, cancelled or not.
+        _imgTargetAoe.enabled = false;
+    }
+
+
+}
