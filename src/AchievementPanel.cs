@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Framework.Common.Event;
+using static Framework.Common.Event.Events;
 
 public class AchievementPanel : PopUpPanel
 {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Framework.Common.Event;
+using static Framework.Common.Event.Events;
 
 /// <summary>
 /// This is the bottom bar. Each toggle matches a page by its UITypeEnum index, and pages are

@@ -1,10 +1,6 @@
 using UnityEngine;
-using Framework.UI;
 using UnityEngine.UI;
 using Framework.Common.Event;
-using UserAccountEnum;
-using Spine;
-using Spine.Unity;
 
 public class BuyChestPanel : PopUpPanel
 {

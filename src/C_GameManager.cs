@@ -271,7 +271,7 @@ public class C_GameManager : MonoBehaviour
     /// Animates the loading slider from initialValue to targetValue at loadSpeed per second; for
     /// example 0 to 0.5 at speed 1 takes about half a second.
     /// </summary>
-    public IEnumerator FakeLoad(float initialValue, float targetValue, float loadSpeed)
+    public IEnumerator FakeLoad(float initialValue = 0f, float targetValue = 0.5f, float loadSpeed = 1f)
     {
         var loading = loadingTransition;
         // Needs loadingTransition to be set, so it only works as a pre-load routine after

@@ -610,7 +610,7 @@ public class C_Grid : C_GameController
     /// Affects only tiles already on the board. The optional defaults apply to tiles spawned later.
     /// A RAINBOW_TILE keeps its matchable value.
     /// </summary>
-    public void SetAllTileActive(bool pressable, bool matchable, bool? defaultPressableState = null, bool? defaultMatchableState = null)
+    public void SetAllTileActive(bool pressable = true, bool matchable = true, bool? defaultPressableState = null, bool? defaultMatchableState = null)
     {
         for (int x = 0; x < xDim; x++)
         {

@@ -745,7 +745,7 @@ public class C_PlayerManager : MonoBehaviour
     // ---- Updates ---- //
 
 
-    public void SaveConsumableAmount(bool showLoading)
+    public void SaveConsumableAmount(bool showLoading = false)
     {
         if (C_PlayFabManager.Instance.testMode)
         {
@@ -935,7 +935,7 @@ public class C_PlayerManager : MonoBehaviour
         }
 	}
 
-    public void SaveHeroCard(bool showLoading, int spamSaveTime)
+    public void SaveHeroCard(bool showLoading = false, int spamSaveTime = 0)
     {
         if (C_PlayFabManager.Instance.testMode)
         {
@@ -1039,7 +1039,7 @@ public class C_PlayerManager : MonoBehaviour
 
 
 
-	public void SaveShopHeroCard(bool showLoading, int spamTime)
+	public void SaveShopHeroCard(bool showLoading = false, int spamTime = 0)
 	{
         if (C_PlayFabManager.Instance.testMode)
         {          

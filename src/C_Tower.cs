@@ -496,7 +496,7 @@ public class C_Tower : C_GameController
     /// Place a Unit from its card towards a specific platform
     /// </summary>
     /// <param name="heroCard"></param>
-    public S_Unit PlaceHero(HeroCard heroCard, int platformId, bool showEnergyDeductVisual, bool showBeamEffect, Action<S_TowerObject> OnPlaceEnd = null, bool isPlayer = true, bool playSound = true)
+    public S_Unit PlaceHero(HeroCard heroCard, int platformId, bool showEnergyDeductVisual = false, bool showBeamEffect = true, Action<S_TowerObject> OnPlaceEnd = null, bool isPlayer = true, bool playSound = true)
     {
         // When connected, the local player's placement is also sent over the network. Calls made
         // for the remote side pass isPlayer false so the placement is not sent back out.

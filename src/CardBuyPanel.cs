@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Framework.UI;
-using UserAccountEnum;
 using Framework.Common.Event;
 using I2.Loc;
 

@@ -272,7 +272,7 @@ public class D_AllStaticDatas
     /// <summary>
     /// Any whatData outside 0 to 3 falls back to the name key.
     /// </summary>
-    public static string GetHeroDataTranslation(HeroId whichHeroId, int whatData) // 0 - Name, 1 - Description, 2 - Atk Message, 3 - Def Message)
+    public static string GetHeroDataTranslation(HeroId whichHeroId, int whatData = 0) // 0 - Name, 1 - Description, 2 - Atk Message, 3 - Def Message)
     {
         if (!_initialized)
         {
@@ -360,7 +360,7 @@ public class D_AllStaticDatas
     /// Any whatData outside 0 to 5 falls back to the name key. The localization key is
     /// "Consumables/&lt;type&gt;/&lt;key&gt;".
     /// </summary>
-    public static string GetConsumableDataTranslation(ConsumableType consumableId, int whatData) // 0 - Name, 1 - Description, 2 - Activation, 3 - DmgPow, 4 - AoE, 5 - Cooldown
+    public static string GetConsumableDataTranslation(ConsumableType consumableId, int whatData = 0) // 0 - Name, 1 - Description, 2 - Activation, 3 - DmgPow, 4 - AoE, 5 - Cooldown
     {
         if (!_initialized)
         {

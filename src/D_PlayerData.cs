@@ -441,6 +441,9 @@ public class PD_OwnedChestInfo {
 	public AreaId areaId;
 	public ChestSlotId slotId;
 
+	public PD_OwnedChestInfo() {
+	}
+
 	/// <summary>
 	/// Other constructors leave the timestamp null and, for the shortest one, the slot at its
 	/// default.
@@ -534,7 +537,7 @@ public class ConsumablesInfo {
 	public int consumableAmount;
 	public bool consumableUnlock;
 
-	public ConsumablesInfo(ConsumableType type, int amount, bool unlocked) {
+	public ConsumablesInfo(ConsumableType type, int amount, bool unlocked = true) {
 		consumableType = type;
 		consumableAmount = amount;
 		consumableUnlock = unlocked;

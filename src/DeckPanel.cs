@@ -109,7 +109,7 @@ public class DeckPanel : BasePanel {
 			GameObject.Destroy (_selectedCard.gameObject);
 
 			// Return swapped card back to collection from which dimension
-			if (wasThisSavedInfo.heroId != HeroId.HERO_ID_NOHERO && wasThisStaticInfo.belongToDimension >= 1) {
+			if (wasThisSavedInfo.heroId != HeroId.HERO_ID_NOHERO && (int)wasThisStaticInfo.belongToDimension >= 1) {
 				var returnedCardPrefab = GameObject.Instantiate (collectionCardPrefabResource,
 					dimensionTransformList [(int)wasThisStaticInfo.belongToDimension - 1], false) as GameObject;
 				// Placing the returned card first puts it ahead of the other cards in its

@@ -5,10 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using I2.Loc;
 using GameDefine;
-using DarkTonic.MasterAudio;
 using Framework.Common.Event;
-using Framework.Common.Extension;
-using Framework.Base;
 
 /// <summary>
 /// Main menu top bar. It shows gold, gems, level and experience progress, and routes the plus and

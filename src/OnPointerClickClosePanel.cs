@@ -1,4 +1,3 @@
-using Dating.Managers;
 using Framework.Common.Event;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Framework.Common.Event;
+using static Framework.Common.Event.Events;
 
 /// <summary>
 /// Quit dialog: Yes exits the application, No, X and Escape close it.

@@ -166,7 +166,7 @@ public class S_BattleBattery : S_TowerObject
         }
     }
 
-    public void TakeDamage(double damage, bool isCritical)
+    public void TakeDamage(double damage, bool isCritical = false)
     {
         if (immune)
             return;

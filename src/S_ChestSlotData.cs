@@ -7,8 +7,6 @@ using I2.Loc;
 using LitJson;
 using Framework.Common.Event;
 using System.Collections.Generic;
-using Framework.Common.Util;
-using DG.Tweening;
 
 public class S_ChestSlotData : MonoBehaviour {
 

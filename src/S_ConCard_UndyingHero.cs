@@ -70,7 +70,7 @@ public class S_ConCard_UndyingHero : S_ConsumableCard
     private void GetHeroesInDeck()
     {
         // Tower 1
-        List<HeroId> newPlayerHeroDeck = _towerControl.controllerTower.controllerBattle.controllerTowerPlayers[0].towerControl.GetHeroIdsFromDeck();
+        HeroId[] newPlayerHeroDeck = _towerControl.controllerTower.controllerBattle.controllerTowerPlayers[0].towerControl.GetHeroIdsFromDeck();
         foreach (HeroId id in newPlayerHeroDeck)
         {
             allHeroInDeck.Add(id);
@@ -79,7 +79,7 @@ public class S_ConCard_UndyingHero : S_ConsumableCard
         // Tower 2
         if (_towerControl.controllerTower.controllerBattle.controllerTowerPlayers[1].controlType != ControlPanelType.NONE)
         {
-            List<HeroId> newOpponentHeroDeck = _towerControl.controllerTower.controllerBattle.controllerTowerPlayers[1].towerControl.GetHeroIdsFromDeck();
+            HeroId[] newOpponentHeroDeck = _towerControl.controllerTower.controllerBattle.controllerTowerPlayers[1].towerControl.GetHeroIdsFromDeck();
             foreach (HeroId id in newOpponentHeroDeck)
             {
                 if (allHeroInDeck.Contains(id) == true)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TowerControlType = ControlPanelType;
 
 /// <summary>
 /// Magic cube pickup that starts or refreshes the energy effect for the player tower.

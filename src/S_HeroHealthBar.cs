@@ -52,8 +52,8 @@ public class S_HeroHealthBar : MonoBehaviour
 	{	
 		// maxValue is set before value because Slider clamps value to its range. With the old max
 		// still in place, the health could be clipped.
-		sliderHeroHealthBar.maxValue = unit.MaxHealth;
-		sliderHeroHealthBar.value = unit.Health; 
+		sliderHeroHealthBar.maxValue = (float)unit.MaxHealth;
+		sliderHeroHealthBar.value = (float)unit.Health; 
 	}
 	
 	public void SetHealthValueTo(double value)

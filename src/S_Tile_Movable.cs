@@ -44,7 +44,7 @@ public class S_Tile_Movable : MonoBehaviour {
     #endregion
 
     #region Move
-        public void Move(int newX, int newY, bool useMomentum, float initialSpeed, float time, bool doShake) {
+        public void Move(int newX, int newY, bool useMomentum, float initialSpeed, float time, bool doShake = true) {
             // Only one move coroutine may drive the position, so the previous one is stopped
             // before the next starts.
             if(moveCoroutine != null) StopCoroutine(moveCoroutine);

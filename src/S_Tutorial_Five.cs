@@ -84,7 +84,7 @@ public class S_Tutorial_Five : S_Tutorial
 
         controllerGrid.StartGrid();
         // All tiles start inactive so the player cannot swipe before the guided phases.
-        controllerGrid.SetAllTileActive(false, true, shuffleTile: false, shuffleStatictile: true);
+        controllerGrid.SetAllTileActive(false, true, false, true);
         // Tower start and platform locks wait until the grid's first fill ends.
         controllerGrid.OnFirstFillEnd += OnGridFirstFillEnd;
         ((C_TowerControl_Player)_controllerTowerPlayerLeft.towerControl).GetBattleCardByHeroId(HeroId.SQUARREL).SetCardLockedState(true);
@@ -196,7 +196,7 @@ public class S_Tutorial_Five : S_Tutorial
 
     private void StartGame()
     {
-        controllerGrid.SetAllTileActive(true, true, shuffleTile: true, shuffleStatictile: true);
+        controllerGrid.SetAllTileActive(true, true, true, true);
         ((C_TowerControl_Player)_controllerTowerPlayerLeft.towerControl).GetBattleCardByHeroId(HeroId.SQUARREL).SetCardLockedState(false);
         if (towerPlatforms != null)
         {

@@ -83,7 +83,7 @@ public class S_Tutorial_Four : S_Tutorial
         controllerBattle.controllerTowerPlayers[1].MainCoreRegenActive = false;
 
         controllerGrid.StartGrid();
-        controllerGrid.SetAllTileActive(false, true, shuffleTile: false, shuffleStatictile: true);
+        controllerGrid.SetAllTileActive(false, true, false, true);
         controllerGrid.OnFirstFillEnd += OnGridFirstFillEnd;
         ((C_TowerControl_Player)_controllerTowerPlayerLeft.towerControl).GetBattleCardByHeroId(HeroId.SQUARREL).SetCardLockedState(true);
     }
@@ -170,7 +170,7 @@ public class S_Tutorial_Four : S_Tutorial
     {
         // Unsubscribed first so the start runs once per refill.
         controllerGrid.OnFillDone -= StartGame;
-        controllerGrid.SetAllTileActive(true, true, shuffleTile: true, shuffleStatictile: true);
+        controllerGrid.SetAllTileActive(true, true, true, true);
         ((C_TowerControl_Player)_controllerTowerPlayerLeft.towerControl).GetBattleCardByHeroId(HeroId.SQUARREL).SetCardLockedState(false);
         if (towerPlatforms != null)
         {

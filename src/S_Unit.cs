@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using TowerControlType = ControlPanelType;
 
 /// <summary>
 /// Base for a hero on a battle platform: holds health, damage and shot speed, a queue of pending
@@ -188,7 +189,7 @@ public class S_Unit : S_TowerObject
     /// Negative damage heals and skips the damage-taken modifier; positive damage is reduced by it,
     /// e.g. 100 with a 0.2 modifier deals 80.
     /// </summary>
-    public virtual void TakeDamage(double damage, bool isCritical)
+    public virtual void TakeDamage(double damage, bool isCritical = false)
     {
         if (immune)
         {

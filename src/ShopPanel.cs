@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Framework.Common.Event;
-using Dating.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;

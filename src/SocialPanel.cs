@@ -1,4 +1,3 @@
-using Dating.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 

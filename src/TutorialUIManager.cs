@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Framework.Common.Event;
-using Framework.Common.Factory;
+using static Framework.Common.Event.Events;
 
 [Serializable]
 public class Tutorial

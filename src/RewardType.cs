@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of leaderboard reward.
+/// </summary>
+public enum RewardType
+{
+    GOLD = 0,
+    GEM = 1,
+    CHEST = 2
+}

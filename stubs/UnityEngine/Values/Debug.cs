@@ -1,0 +1,28 @@
+// Stand-in for Unity's Debug: log lines go to standard output (warnings and errors with a prefix).
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			Console.Out.WriteLine(message);
+		}
+
+		public static void LogWarning(object message)
+		{
+			Console.Out.WriteLine("Warning: " + message);
+		}
+
+		public static void LogError(object message)
+		{
+			Console.Out.WriteLine("Error: " + message);
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Console.Out.WriteLine("Exception: " + exception);
+		}
+	}
+}
