@@ -85,7 +85,7 @@ public class LTDescr
 	public LTDescr setRepeat(int repeat)
 	{
 		loopCount = repeat;
-		if (repeat != 1 && loopType == LeanTweenType.once)
+		if ((repeat > 1 || repeat < 0) && loopType == LeanTweenType.once)
 			loopType = LeanTweenType.clamp;
 		return this;
 	}

@@ -6,14 +6,14 @@ using UnityEngine;
 
 public class PhotonView : MonoBehaviour
 {
-	PhotonPlayer owner;
+	PhotonPlayer ownerPlayer;
 
 	public int viewID { get; set; }
 
 	/// <summary>Owned by the player it was handed to, otherwise by the master client (as a scene view).</summary>
 	public bool isMine
 	{
-		get { return owner != null ? owner == PhotonNetwork.player : PhotonNetwork.isMasterClient; }
+		get { return ownerPlayer != null ? ownerPlayer == PhotonNetwork.player : PhotonNetwork.isMasterClient; }
 	}
 
 	/// <summary>The game only sends to PhotonTargets.Others, and no other player is ever in the room.</summary>
@@ -23,7 +23,7 @@ public class PhotonView : MonoBehaviour
 
 	public void TransferOwnership(PhotonPlayer newOwner)
 	{
-		owner = newOwner;
+		ownerPlayer = newOwner;
 	}
 }
 

@@ -16,6 +16,11 @@ namespace UnityEngine.Advertisements
 		/// <summary>How long an ad plays, in seconds.</summary>
 		public const float AdLength = 5f;
 
+		static Advertisement()
+		{
+			Player.Resetting += () => isInitialized = false;
+		}
+
 		public static bool isSupported { get { return true; } }
 		public static bool isInitialized { get; private set; }
 

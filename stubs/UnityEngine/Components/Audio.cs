@@ -57,6 +57,11 @@ namespace UnityEngine
 	{
 		static float listenerVolume = 1f;
 
+		static AudioListener()
+		{
+			Player.Resetting += () => listenerVolume = 1f;
+		}
+
 		public static float volume { get { return listenerVolume; } set { listenerVolume = Mathf.Clamp01(value); } }
 	}
 }

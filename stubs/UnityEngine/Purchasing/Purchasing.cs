@@ -123,6 +123,11 @@ namespace UnityEngine.Purchasing
 		static readonly Dictionary<string, decimal> prices = new Dictionary<string, decimal>();
 		static bool payNext;
 
+		static StoreStandIn()
+		{
+			Player.Resetting += () => { prices.Clear(); payNext = false; IsoCurrencyCode = "USD"; };
+		}
+
 		public static string IsoCurrencyCode { get; set; } = "USD";
 
 		/// <summary>Sets a product's price for stores initialized afterwards.</summary>

@@ -48,7 +48,12 @@ namespace UnityEngine
 {
 	public static class Social
 	{
-		static readonly ILocalUser user = new LocalUser();
+		static ILocalUser user = new LocalUser();
+
+		static Social()
+		{
+			Player.Resetting += () => user = new LocalUser();
+		}
 
 		public static ILocalUser localUser { get { return user; } }
 	}
