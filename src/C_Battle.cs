@@ -230,7 +230,7 @@ public class C_Battle : C_GameController
 			// Each manually controlled player is linked to the grid; if both players are manual,
 			// the grid keeps the last tower id assigned.
 			for(var i = 0; i < controllerTowerPlayers.Length; i++) {
-				if(battleBoardData.players[i].controlType == ControlPanelType.MANUAL) {
+				if(battleBoardData.players[i].controlType == ControlPanelType.PLAYER) {
 					controllerTowerPlayers[i].InitializeGridLink(controllerGrid);
 					controllerGrid.towerId = controllerTowerPlayers[i].towerId;
 				}
@@ -343,7 +343,7 @@ public class C_Battle : C_GameController
 			if(_pausedFromUnity) {
 				_pausedFromUnity = false;
 
-				gameTime -= pauseTime;
+				gameTime -= (int)(pauseTime * 4f) * 0.25f;
 				Debug.Log(gameTime);
 			}
 
@@ -481,8 +481,9 @@ public class C_Battle : C_GameController
     /// Resets the accumulator and flags the pause; Update then adds unscaled frame time until the
     /// timer loop consumes it.
     /// </summary>
-    void OnApplicationPause()
+    void OnApplicationPause(bool paused)
     {
+        if (!paused) return;
         pauseTime = 0f;
         _pausedFromUnity = true;
     }
@@ -853,7 +854,7 @@ public class C_Battle : C_GameController
             if(args.towerObj.towerId == 0 && BattleUI_ScreenSpace.damageIndicator != null) {
                 BattleUI_ScreenSpace.damageIndicator.OnTowerTakeDamage();
             }
-		} else if(args.towerObj.towerObjectType == TowerObjectType.HERO) {
+		} else if(args.towerObj.towerObjectType == TowerObjectType.UNIT) {
 			this.battleUI_WorldSpace.UnitTakeDamage(args);
         }
     }
@@ -884,6 +885,9 @@ public class C_Battle : C_GameController
         C_Grid grids = this.screenManager.GetGameController<C_Grid>();
         if(grids != null) {
             grids.OnOvertimeInit();
+        }
+        foreach(C_Tower tower in controllerTowerPlayers) {
+            tower.OnOvertimeInit();
         }
 
         Debug.Log("OVERTIMEEEE!!!");

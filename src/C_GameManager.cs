@@ -317,7 +317,7 @@ public class C_GameManager : MonoBehaviour
         // to the opponent as well.
         p1.playerBattleSettings = playerBattleSettings;
         Debug.Log("Set player max energy to 300...");
-        p1.playerBattleSettings.maxEnergy = G_FormulaOne.GetMaxEnergy(C_PlayerManager.Instance.playerData.PlayerExperience);
+        p1.playerBattleSettings.maxEnergy = G_FormulaOne.GetMaxEnergy(playerLevel);
 
         p1.playerDeck = playerDeck;
         p1.playerId = 0;

@@ -1596,8 +1596,6 @@ public class C_Grid : C_GameController
     {
         bool needsRefill = false;               // check if we need to refill the gap with new tile
 
-        bool spawn = false;
-
         for (int y = 0; y < yDim; y++)
         {
             for (int x = 0; x < xDim; x++)
@@ -1627,6 +1625,7 @@ public class C_Grid : C_GameController
                         }
                         else
                         {
+                            bool spawn = false;
                             foreach (var c in _comboCounterList)
                             {
                                 if (c.activeInHierarchy == false && ComboMatchCounter > 1)

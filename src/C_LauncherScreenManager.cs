@@ -89,6 +89,7 @@ public class C_LauncherScreenManager : C_ScreenManager
                 break;
             default:
                 Debug.LogWarning("No login session of this type found....");
+                _sceneName = "LoginScreen";
 
                 // An unknown session type switches scene straight away, yet LoggingIn still
                 // follows and waits on the login flag.

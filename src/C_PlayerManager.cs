@@ -638,7 +638,7 @@ public class C_PlayerManager : MonoBehaviour
         {
             if (_consumableDictionary.ContainsKey(consumable.consumableType))
             {
-                return;
+                continue;
             }
 
             _consumableDictionary.Add(consumable.consumableType, consumable);

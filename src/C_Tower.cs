@@ -921,8 +921,7 @@ public class C_Tower : C_GameController
     public void OnOvertimeInit()
     {
         overtime = true;
-        // Assumes towerControl was created whenever controlType is not NONE.
-        if (controlType != ControlPanelType.NONE)
+        if (towerControl != null)
         {
             towerControl.overtime = true;
         }

@@ -217,6 +217,7 @@ public class C_TowerControl_AI : C_TowerControl {
 					if(chosenPlatform != -1) {
 						controllerTower.PlaceHero(chosenCard, chosenPlatform, false, true, null, false, true);
 						OnTowerPlayedHero(this, new PlayHeroInfo(chosenCard, chosenPlatform));
+						PlayCard(System.Array.Find(_cards, c => c.heroCard == chosenCard));
 					}
 				}
 			}
@@ -320,7 +321,7 @@ public class C_TowerControl_AI : C_TowerControl {
 		public void OnHandStateChanged() {
 			// The _drawingCard check keeps a second draw routine from running beside one already
 			// active.
-			if(!_drawingCard && HandsFull) {
+			if(!_drawingCard && !HandsFull) {
 				StartCoroutine(DrawCardRoutine(_playerBattleSettings.refillDrawWaitTime));
 			}
 		}
@@ -346,10 +347,9 @@ public class C_TowerControl_AI : C_TowerControl {
 			if(_playcardTimeframeIndex < playcardTimeframeInt.Length - 1 && timeLeft <= playcardTimeframeInt[_playcardTimeframeIndex + 1].timeframe) {
 				_playcardTimeframeIndex ++;
 			}
-			// Uses exact float equality, so the action fires only when timeLeft lands exactly on
-			// the scheduled value. For example, with timeLeft 60 and a wait of 5, it fires at 55,
-			// then 50.
-			if(_playcardNextTime == timeLeft) {
+			// Fires on the tick that reaches the scheduled value. For example, with timeLeft 60 and
+			// a wait of 5, it fires at 55, then 50.
+			if(_playcardNextTime >= timeLeft) {
 				PlayCard();
 				_playcardNextTime -= playcardTimeframeInt[_playcardTimeframeIndex].value;
 			}
@@ -359,7 +359,7 @@ public class C_TowerControl_AI : C_TowerControl {
 			if(_distributeBulletTimeframeIndex < distributeBulletTimeframeInt.Length - 1 && timeLeft <= distributeBulletTimeframeInt[_distributeBulletTimeframeIndex + 1].timeframe) {
 				_distributeBulletTimeframeIndex ++;
 			}
-			if(_distributeBulletNextTime == timeLeft) {
+			if(_distributeBulletNextTime >= timeLeft) {
 				// The int max is made inclusive by adding 1.
 				DistributeBullet(Random.Range(_distributeBulletMinCountPerTick, _distributeBulletMaxCountPerTick+1));
 				_distributeBulletNextTime -= distributeBulletTimeframeInt[_distributeBulletTimeframeIndex].value;
@@ -369,9 +369,8 @@ public class C_TowerControl_AI : C_TowerControl {
 			if(_energyGainTimeframeIndex < energyGainTimeframeMMInt.Length - 1 && timeLeft <= energyGainTimeframeMMInt[_energyGainTimeframeIndex + 1].timeframe) {
 				_energyGainTimeframeIndex ++;
 			}
-			// Uses exact equality like the play-card check. A tick with full energy still advances
-			// the schedule.
-			if(_energyGainNextTime == timeLeft) {
+			// Same check as the play-card one. A tick with full energy still advances the schedule.
+			if(_energyGainNextTime >= timeLeft) {
 				if(!_energyState.EnergyFull) {
 					int randomValue = Random.Range(energyGainTimeframeMMInt[_energyGainTimeframeIndex].minValue, energyGainTimeframeMMInt[_energyGainTimeframeIndex].maxValue + 1);
 					if(overtime) {

@@ -108,9 +108,7 @@ public class C_TowerControl_Player : C_TowerControl {
 		EventDispatcher.AddListener<int> ("TowerControllerPlayerEvent.OnBattleCardPressed", OnBattleCardPressed);
 	}
 	void OnDisable() {
-		// This registers the listener again instead of removing it, so every enable after the
-		// first adds one more registration of the same handler.
-		EventDispatcher.AddListener<int> ("TowerControllerPlayerEvent.OnBattleCardPressed", OnBattleCardPressed);
+		EventDispatcher.RemoveListener<int> ("TowerControllerPlayerEvent.OnBattleCardPressed", OnBattleCardPressed);
 	}
 
 	public IEnumerator InitializePlayerControl (PlayerAssets playerAsset) {

@@ -48,6 +48,12 @@ public class GameLogic: MonoBehaviour
     //Awake is always called before any Start functions
     void Awake()
     {
+        System.Type[] panelsToOpen = {
+            typeof(BottomMainMenuPanel),
+            typeof(MainMenuHorizontalScrollSnap),
+            typeof(MainMenuPanel),
+        };
+
         //Check if instance already exists
         if (Instance == null)
         {
@@ -62,22 +68,20 @@ public class GameLogic: MonoBehaviour
         {
             //Then destroy this. This enforces our singleton pattern, meaning there can only ever be one instance of GameLogic.
             Destroy(gameObject);
+            // The managers of the first instance stay; this scene's menu panels open through them.
+            Locator.UIManager.OpenPanel(panelsToOpen);
+            return;
         }
 
         Application.runInBackground = true;
         LeanTween.init();
         coroutineController = new GameObject("CoroutineController").AddComponent<CoroutineController>();
+        DontDestroyOnLoad(coroutineController.gameObject);
         Locator.Provide(coroutineController);
         audioManager = new Game.AudioManager();
         Locator.Provide(audioManager);
         uiManager = new UIManager();
         Locator.Provide(uiManager);
-
-        System.Type[] panelsToOpen = {
-            typeof(BottomMainMenuPanel),
-            typeof(MainMenuHorizontalScrollSnap),
-            typeof(MainMenuPanel),
-        };
 
         Locator.UIManager.OpenPanel(panelsToOpen);
     }

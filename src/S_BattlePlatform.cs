@@ -15,7 +15,7 @@ public class S_BattlePlatform : MonoBehaviour
     public int platformId;
     public UnitBattleRole platformRole;
     
-    private bool _locked = true;
+    private bool _locked = false;
     private bool _selectionActive = false;
     private bool _selectionCurrentState = false;
     private HeroType? _selectionCurrentHeroType = null;

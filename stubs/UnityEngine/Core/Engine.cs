@@ -150,7 +150,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in components.ToArray())
 			{
-				if (c.started || !c.enabledState || c.destroyed) continue;
+				if (c.started || !c.enabledState || c.destroyed || DestroyPending(c)) continue;
 				c.started = true;
 				if (Send(c, "Start") is IEnumerator routine && c is MonoBehaviour mb && mb.owner.activeInHierarchy && !mb.destroyed)
 					Coroutines.Start(mb, routine, null);
@@ -208,6 +208,14 @@ namespace UnityEngine
 		internal static void QueueDestroy(Object obj, float delay)
 		{
 			destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.timeD + delay));
+		}
+
+		/// <summary>Destroyed without delay this frame (itself or its GameObject): Unity gives it no Start.</summary>
+		static bool DestroyPending(Component c)
+		{
+			foreach (var entry in destroyQueue)
+				if ((entry.Key == (Object)c || entry.Key == (Object)c.gameObject) && entry.Value <= Time.timeD + 1e-6) return true;
+			return false;
 		}
 
 		internal static void ProcessDestroys()

@@ -26,12 +26,22 @@ namespace UnityEngine.Events
 		internal void Invoke(object eventArgument, Type eventArgumentType)
 		{
 			if (target == null || string.IsNullOrEmpty(method)) return;
+			// A view names the object; the call goes to the first of it and its components with the method.
+			var receivers = new List<Object> { target };
+			if (target is GameObject go) receivers.AddRange(go.GetComponents<Component>());
+			foreach (var receiver in receivers)
+				if (TryInvoke(receiver, eventArgument, eventArgumentType)) return;
+			Debug.LogError("UnityEvent: no method " + method + " on " + target.name);
+		}
+
+		bool TryInvoke(Object target, object eventArgument, Type eventArgumentType)
+		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			foreach (var m in target.GetType().GetMethods(flags))
 			{
 				if (m.Name != method) continue;
 				var p = m.GetParameters();
-				if (p.Length == 0 && !dynamic) { m.Invoke(target, null); return; }
+				if (p.Length == 0 && !dynamic) { m.Invoke(target, null); return true; }
 				if (p.Length != 1) continue;
 				var type = p[0].ParameterType;
 				object arg;
@@ -43,9 +53,9 @@ namespace UnityEngine.Events
 				else if (type == typeof(bool)) arg = boolArgument;
 				else continue;
 				m.Invoke(target, new[] { arg });
-				return;
+				return true;
 			}
-			Debug.LogError("UnityEvent: no method " + method + " on " + target.GetType().Name);
+			return false;
 		}
 	}
 
