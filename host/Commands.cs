@@ -23,9 +23,13 @@ public static class Commands
             {
                 Execute(line, output);
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException)
             {
                 output.WriteLine("error: " + e.Message);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e); // an exception in the game's handler is logged, as Unity does, and the script goes on
             }
         }
     }
@@ -53,15 +57,25 @@ public static class Commands
             case "drag":
                 var dragged = Find(NextWord(ref rest));
                 var to = new Vector2(Number(NextWord(ref rest)), Number(NextWord(ref rest)));
-                if (dragged.transform is RectTransform) PointerInput.Drag(dragged, dragged.transform.position, to);
-                else output.WriteLine("error: dragging world objects needs UnityEngine.MouseEvents"); // TODO: MouseEvents.Down/Move/Up once it is in stubs
+                Vector2 from = dragged.transform.position;
+                if (dragged.transform is RectTransform) PointerInput.Drag(dragged, from, to);
+                else
+                {
+                    MouseEvents.Down(from);
+                    for (int i = 1; i <= 4; i++)
+                    {
+                        Player.Step();
+                        MouseEvents.Move(Vector2.Lerp(from, to, i / 4f));
+                    }
+                    MouseEvents.Up(to);
+                }
                 Player.Step();
                 break;
             case "touch":
                 var point = new Vector2(Number(NextWord(ref rest)), Number(NextWord(ref rest)));
-                Input.SetMouse(point, true); // TODO: MouseEvents.Down(point) once it is in stubs
+                MouseEvents.Down(point);
                 Player.Step();
-                Input.SetMouse(point, false); // TODO: MouseEvents.Up(point)
+                MouseEvents.Up(point);
                 Player.Step();
                 break;
             case "key":
@@ -102,9 +116,10 @@ public static class Commands
     {
         var found = UnityEngine.Object.FindObjectsOfType<GameObject>()
             .Where(go => PathOf(go.transform) == path || PathOf(go.transform).EndsWith("/" + path)).ToList();
-        if (found.Count > 1) found = found.Where(go => PathOf(go.transform) == path).ToList();
-        if (found.Count == 1) return found[0];
-        throw new ArgumentException(found.Count == 0 ? "no active object at " + path : path + " names more than one active object");
+        var exact = found.Where(go => PathOf(go.transform) == path).ToList();
+        if (found.Count == 1 || exact.Count == 1) return found.Count == 1 ? found[0] : exact[0];
+        throw new ArgumentException(found.Count == 0 ? "no active object at " + path
+            : path + " names " + found.Count + " active objects: " + string.Join(", ", found.Select(go => PathOf(go.transform))));
     }
 
     static string PathOf(Transform t)

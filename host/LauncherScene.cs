@@ -2,18 +2,15 @@
 // scenes by its own code), and the launcher's screen manager.
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
 	static void BuildLauncher()
 	{
 		var gameManager = Root("GameManager");
-		var popUp = View("Global/P_PopUpMessage", gameManager.transform).GetComponent<S_NameAlreadyExist>();
-		popUp.transform.Find("OKButton").GetComponent<Button>().onClick.AddListener(popUp.OnCancellerClicked);
 		Add<C_GameManager>(gameManager,
 			("loadingPopUp", Resources.Load<GameObject>("Global/P_LoadingPopUp")),
-			("myGirlfriend", popUp));
+			("myGirlfriend", View("Global/P_PopUpMessage", gameManager.transform).GetComponent<S_NameAlreadyExist>()));
 
 		Add<C_PlayFabManager>(Root("PlayFabManager"), ("testMode", TestMode));
 		Add<C_PlayerManager>(Root("PlayerManager"));

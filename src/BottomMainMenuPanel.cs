@@ -265,6 +265,7 @@ public class BottomMainMenuPanel : BasePanel
         LeaderboardButton = transform.GetComponent<Button>("LeaderboardButton");
         LeaderboardButton.onClick.AddListener(OnLeaderboardButton);
         AchievementsButton = transform.GetComponent<Button>("AchievementsButton");
+        AchievementsButton.onClick.AddListener(OnAchievementsButton);
 
         // The math is done in integers, then converted to float. A width of 1125 gives 16875 / 100
         // = 168, not 168.75.

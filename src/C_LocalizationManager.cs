@@ -399,13 +399,11 @@ public class C_LocalizationManager : MonoBehaviour
     {
         if (isWin)
         {
-            // The term key itself is upper-cased, so the localization must hold a term with that
-            // upper-case key.
-            locInst.SetTerm(winBattleTerm.ToUpper());
+            locInst.SetTerm(winBattleTerm);
         }
         else
         {
-            locInst.SetTerm(loseBattleTerm.ToUpper());
+            locInst.SetTerm(loseBattleTerm);
         }
     }
 

@@ -154,7 +154,8 @@ public class C_PlayFabManager : MonoBehaviour
             { "PlayerSavedConsume", v => data.PlayerConsumables = JsonUtility.FromJson<PD_Consumables>(v) },
             { "PlayerTutorialProgress", v => data.TutorialProgress = int.Parse(v) },
             { "IsGameFinished", v => data.GameFinished = int.Parse(v) },
-            { "PlayersAdditionalInfo", v => data.PlayerAddInfo = JsonUtility.FromJson<PD_AdditionalInfo>(v) }
+            { "PlayersAdditionalInfo", v => data.PlayerAddInfo = JsonUtility.FromJson<PD_AdditionalInfo>(v) },
+            { "ShopPromoInfo", v => data.ShopPromoInfo = JsonUtility.FromJson<ShopPromotionsInfo>(v) }
         };
 
         var startingValues = new Dictionary<string, Func<string>>

@@ -858,6 +858,10 @@ public class C_PlayerManager : MonoBehaviour
                 {
                     SetActiveUpdateLoading(false);
                 }
+                if (successCallback != null)
+                {
+                    successCallback();
+                }
             }, () =>
             {
                 if (showLoading)
@@ -870,11 +874,6 @@ public class C_PlayerManager : MonoBehaviour
                 }
                 DisconnectedLogic();
             });
-
-            if (successCallback != null)
-            {
-                successCallback();
-            }
         }
     }
 
@@ -1264,17 +1263,17 @@ public class C_PlayerManager : MonoBehaviour
     // Save shop heroes info for refresh purpose
     public void SavePlayerShopHero(bool showLoading)
     {
-        if (showLoading)
-        {
-            SetActiveUpdateLoading(true);
-        }
-
         if (C_PlayFabManager.Instance.testMode)
         {
             PlayerShopHeroes = JsonUtility.ToJson(playerData.ShopHeroesData);
         }
         else
         {
+            if (showLoading)
+            {
+                SetActiveUpdateLoading(true);
+            }
+
             Dictionary<string, string> containers = new Dictionary<string, string>
             {
                 { "PlayerShopHeroes", JsonUtility.ToJson(playerData.ShopHeroesData) }

@@ -424,7 +424,7 @@ public class ChestSystem : MonoBehaviour {
         // The +1 lets the upper gold bound be rolled. Gems are fixed per chest type and do not
         // depend on level.
         thisChest.goldamount = Random.Range(G_FormulaOne.GetChestGoldRewardCount(distribution.chestType, 0, level), (G_FormulaOne.GetChestGoldRewardCount(distribution.chestType, 1, level) + 1));
-        thisChest.gemAmount = G_FormulaOne.GetChestGemRewardCount(distribution.chestType);
+        thisChest.gemAmount = System.Math.Max(0, G_FormulaOne.GetChestGemRewardCount(distribution.chestType));
 
         return thisChest;
 
@@ -514,17 +514,17 @@ public class ChestSystem : MonoBehaviour {
             {
 
                 _weightagesCons[0] = 0;
-                for (int i = 0; i < pack.heroPack.Length; i++)
+                for (int i = 0; i < pack.consumablePack.Length; i++)
                 {
-                    _weightagesCons[i + 1] = pack.heroPack[i].value;
+                    _weightagesCons[i + 1] = pack.consumablePack[i].value;
                 }
                 for (int i = 0; i < _weightagesCons.Length; i++)
                 {
                     _totalWeightage += _weightagesCons[i];
                 }
-                for (int i = 0; i < pack.heroPack.Length; i++)
+                for (int i = 0; i < pack.consumablePack.Length; i++)
                 {
-                    _weightagesCons[i + 1] = pack.heroPack[i].value / _totalWeightage;
+                    _weightagesCons[i + 1] = pack.consumablePack[i].value / _totalWeightage;
                     _weightagesCons[i + 1] += _weightagesCons[i];
                 }
                 while (consQuantity > 0)

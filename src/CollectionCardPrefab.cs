@@ -244,8 +244,7 @@ public class CollectionCardPrefab : MonoBehaviour {
             ProgressSlider.value = thisSavedInfo.heroCardCount;
             ProgressText.text = thisSavedInfo.heroCardCount + "/" + thisSavedInfo.heroStats.totalCard;
             // Upgradable only when the card count reaches the requirement and the level is below
-            // the cap, for example 10/10 at level 3 with a cap of 13. At the cap itself the bar
-            // turns blue but keeps its count.
+            // the cap, for example 10/10 at level 3 with a cap of 13.
             if (thisSavedInfo.heroCardCount >= thisSavedInfo.heroStats.totalCard && thisSavedInfo.heroLevel < D_AllStaticDatas.GetHeroMaxLevel()) {
                 extraHeroInfo.IsUpgradable = true;
                 ProgressSliderGO.GetComponent<Animator>().enabled = true;
@@ -259,8 +258,8 @@ public class CollectionCardPrefab : MonoBehaviour {
                 ProgressUp.SetActive(false); ProgressDown.SetActive(true);
                 ProgressGlow.SetActive(false);
                 BarComponent.sprite = BlueBar;
-                // Only a level strictly above the cap shows "Maxed", with an empty 0/0 slider.
-                if (thisSavedInfo.heroLevel > D_AllStaticDatas.GetHeroMaxLevel()) {
+                // At the cap the card shows "Maxed", with an empty 0/0 slider.
+                if (thisSavedInfo.heroLevel >= D_AllStaticDatas.GetHeroMaxLevel()) {
                     ProgressSlider.maxValue = 0;
                     ProgressSlider.value = 0;
                     ProgressText.text = "Maxed";

@@ -233,7 +233,7 @@ public class CurrentCardPrefab : MonoBehaviour {
             CostText.text = thisStaticInfo.energyCost.ToString();
 
             // Same threshold as the collection card: full progress and a level below the cap, with
-            // "Maxed" shown only above the cap.
+            // "Maxed" shown at the cap.
             if (thisSavedInfo.heroCardCount >= thisSavedInfo.heroStats.totalCard && thisSavedInfo.heroLevel < D_AllStaticDatas.GetHeroMaxLevel()) {
                 extraHeroInfo.IsUpgradable = true;
                 ProgressSliderGO.GetComponent<Animator>().enabled = true;
@@ -247,7 +247,7 @@ public class CurrentCardPrefab : MonoBehaviour {
                 ProgressUp.SetActive(false); ProgressDown.SetActive(true);
                 ProgressGlow.SetActive(false);
                 BarComponent.sprite = BlueBar;
-                if (thisSavedInfo.heroLevel > D_AllStaticDatas.GetHeroMaxLevel()) {
+                if (thisSavedInfo.heroLevel >= D_AllStaticDatas.GetHeroMaxLevel()) {
                     ProgressSlider.maxValue = 0;
                     ProgressSlider.value = 0;
                     ProgressText.text = "Maxed";

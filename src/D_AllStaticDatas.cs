@@ -891,23 +891,23 @@ public class D_AllStaticDatas
 
     public static HintData[] GetMatchMakeHints()
     {
+        if (!_initialized)
+        {
+            InitializeStaticData();
+        }
         return _matchmakingHintsData.hints;
     }
 
     /// <summary>
-    /// The result is clamped so it never goes below 0. The decrement is applied only when the level
-    /// divides evenly by 10.
+    /// The result is clamped so it never goes below 0.
     /// </summary>
     public static int UnitSpecialGainRate(HeroType _heroType, int _heroLevel) //Decrement 1 to it's goldGainRate for every 10 levels for this unit...
     {
         int _decrementRate = 0;
         int calculatedGainRate = 0;
 
-        // For example, level 20 gives a decrement of 2 and level 25 gives 0.
-        if (_heroLevel % 10 == 0)
-        {
-            _decrementRate = _heroLevel / 10;
-        }
+        // For example, level 20 and level 25 both give a decrement of 2.
+        _decrementRate = _heroLevel / 10;
 
         for (int i = 0; i < _loadedCardData.heroSpecialGainInfo.Length; i++)
         {

@@ -81,7 +81,7 @@ public class D_PlayerData {
 
 		//free chests
 		_chestOwned.allOwnedChest.Add(new PD_OwnedChestInfo(
-			DateTime.Now.AddSeconds( ( D_AllStaticDatas.GetThisChestUnlockDura( ChestRarity.COMMON, 
+			ServerTimeGetter.singleton.GetCurrentDateTimeInUTC8().AddSeconds( ( D_AllStaticDatas.GetThisChestUnlockDura( ChestRarity.COMMON, 
 			AreaId.AREA_FREECHEST) ) + 1).ToString(),
 			ChestRarity.COMMON, 
 			AreaId.AREA_FREECHEST, 
@@ -89,7 +89,7 @@ public class D_PlayerData {
 		);
 
 		_chestOwned.allOwnedChest.Add(new PD_OwnedChestInfo(
-			DateTime.Now.AddSeconds( ( D_AllStaticDatas.GetThisChestUnlockDura( ChestRarity.COMMON,
+			ServerTimeGetter.singleton.GetCurrentDateTimeInUTC8().AddSeconds( ( D_AllStaticDatas.GetThisChestUnlockDura( ChestRarity.COMMON,
 			AreaId.AREA_FREECHEST ) ) + 1).ToString(),
 			ChestRarity.COMMON,
 			AreaId.AREA_FREECHEST,
@@ -98,7 +98,7 @@ public class D_PlayerData {
 
 		//crown chest
 		_chestOwned.allOwnedChest.Add(new PD_OwnedChestInfo(
-			DateTime.Now.ToString(),
+			ServerTimeGetter.singleton.GetCurrentDateTimeInUTC8().ToString(),
 			ChestRarity.COMMON,
 			AreaId.AREA_CROWCHEST,
 			ChestSlotId.CHEST_SLOT_CROWNCHEST)

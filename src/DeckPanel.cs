@@ -56,8 +56,8 @@ public class DeckPanel : BasePanel {
 
 	/// <summary>
 	/// Tutorial hook: tutorialCurrentCardPrefab is set only when the deck holds SQUARREL, so this
-	/// and OnRestoreUiState need that hero in the deck. The card count is filled to totalCard, and
-	/// a Canvas plus a disabled GraphicRaycaster are added to the card.
+	/// needs that hero in the deck. The card count is filled to totalCard, and a Canvas plus a
+	/// disabled GraphicRaycaster are added to the card.
 	/// </summary>
 	private void OnCustomConfiguration(){
 		var thisCurrentCardPrefab = tutorialCurrentCardPrefab.GetComponent<CurrentCardPrefab> ();
@@ -79,19 +79,25 @@ public class DeckPanel : BasePanel {
 	}
 
 	private void OnRestoreUiState(bool isOn){
-		tutorialCurrentCardPrefab.GetComponent<UnityEngine.UI.GraphicRaycaster> ().enabled = isOn;
+		// Raised on every menu open, also for a deck without SQUARREL.
+		if (tutorialCurrentCardPrefab != null)
+			tutorialCurrentCardPrefab.GetComponent<UnityEngine.UI.GraphicRaycaster> ().enabled = isOn;
 	}
 
 	private void MoveCardToCurrent (CurrentCardPrefab currentCardPrefab){
 		CollectionPanel.gameObject.SetActive (true);
+		// A deck card tapped with no collection card selected moves nothing.
+		if (_selectedCard == null) {
+			return;
+		}
 		var wasThisSavedInfo = currentCardPrefab.thisSavedInfo;
 		var wasThisStaticInfo = currentCardPrefab.thisStaticInfo;
 		// Swapping a card onto a slot holding the same hero is a no-op apart from the log line, so
 		// the deck is neither rewritten nor saved.
 		if (wasThisSavedInfo.heroId != _selectedCard.thisSavedInfo.heroId) {
-			// The deck list is passed by ref so the player data entry is changed before the save
-			// below writes it.
-			C_PlayerManager.Instance.ReplaceCardToDeck (_selectedCard.thisSavedInfo.heroId, wasThisSavedInfo.heroId, ref _playerData.CurrentDeck.currentDeckHeroes);
+			// The tapped slot's own entry is replaced (several empty slots hold the same id), before
+			// the save below writes it.
+			_playerData.CurrentDeck.currentDeckHeroes [currentCardPrefabList.IndexOf (currentCardPrefab)] = _selectedCard.thisSavedInfo.heroId;
 			InitDeckCostTxt (_playerData.CurrentDeck.currentDeckHeroes);
 			C_PlayerManager.Instance.SaveCurrentDeck (false);
 
@@ -121,8 +127,7 @@ public class DeckPanel : BasePanel {
 				collectionCardPrefabList.Add (returnedCollectionCardPrefab);
 				C_GameManager.Instance.ButtonSFX ();
 			}
-			// Clearing the selection means a later cancel or swap needs a fresh OnSelectedPanel
-			// first, since both dereference _selectedCard.
+			// Clearing the selection means a later swap needs a fresh OnSelectedPanel first.
 			_selectedCard = null;
 		} else {
 			print ("Identical Hero");

@@ -219,16 +219,9 @@ public class HeroDetailPanel : PopUpPanel
         #endregion
 
         #region Prefabs
-        // Only overwrite when given, so a reference from an earlier opening survives a call that
-        // passes null.
-        if (extraHeroInfo.CollectionCardPrefab != null)
-        {
-            collectionCardPrefab = extraHeroInfo.CollectionCardPrefab;
-        }
-        if (extraHeroInfo.CurrentCardPrefab != null)
-        {
-            currentCardPrefab = extraHeroInfo.CurrentCardPrefab;
-        }
+        // Taken from every opening, so the cards of an earlier opening are dropped.
+        collectionCardPrefab = extraHeroInfo.CollectionCardPrefab;
+        currentCardPrefab = extraHeroInfo.CurrentCardPrefab;
         #endregion
 
         #region Upgrade requirements and translation

@@ -88,8 +88,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             if (String.Equals(args.purchasedProduct.definition.id, currentPurchasedIAP, StringComparison.Ordinal))
             {
                 validPurchase = true;
-                onPurchaseSuccess();
-                onPurchaseSuccess = null;
+                if (onPurchaseSuccess != null) onPurchaseSuccess();
                 Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
                 break;
             }
@@ -105,6 +104,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
+        onPurchaseSuccess = null;
         Debug.LogError(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
     }
 

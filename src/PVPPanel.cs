@@ -142,10 +142,10 @@ public class PVPPanel : BasePanel
         BattleButton = transform.GetComponent<Button>("BattleButton");
         BattleButton.onClick.AddListener(OnBattleButton);
         LeftButton = transform.GetComponent<Button>("LeftButton");
-        LeftButton.onClick.AddListener(OnLeftButton);
+        LeftButton.onClick.AddListener(() => OnArrowButton(-1));
         LeftButton.gameObject.SetActive(false);
         RightButton = transform.GetComponent<Button>("RightButton");
-        RightButton.onClick.AddListener(OnRightButton);
+        RightButton.onClick.AddListener(() => OnArrowButton(1));
         scrollViewContentRectTransform = transform.Find("Scroll View/Viewport/Content").GetComponent<RectTransform>();
         _playerName = transform.GetComponent<Text>("ProfileButton/userNameText");
         _trophiesText = transform.GetComponent<Text>("ProfileButton/TrophyBG/Text");
@@ -208,6 +208,7 @@ public class PVPPanel : BasePanel
             levelTransformList[dimensionIndex + 1].GetComponent<Image>().color = alphaColor;
         }
         LeanTween.move(levelTransformList[dimensionIndex], levelImageMoveTargetPositon, 1).setLoopType(LeanTweenType.linear).setLoopPingPong();
+        ShowArea();
 
         yield return new WaitForSeconds(1);
     }
@@ -288,6 +289,27 @@ public class PVPPanel : BasePanel
     }
 
     /// <summary>
+    /// Arrow buttons for the shown area: the arrows show where there is an area to go to, and the
+    /// area's lock sets the battle button.
+    /// </summary>
+    void ShowArea()
+    {
+        LeftButton.gameObject.SetActive(dimensionIndex > 0);
+        RightButton.gameObject.SetActive(dimensionIndex < levelCount - 1);
+        CheckArea((AreaId)dimensionIndex);
+    }
+
+    void OnArrowButton(int step)
+    {
+        if (dimensionIndex + step < 0 || dimensionIndex + step >= levelCount)
+            return;
+        dimensionIndex += step;
+        if (step < 0) OnLeftButton(); else OnRightButton();
+        prevDimIndex = dimensionIndex;
+        ShowArea();
+    }
+
+    /// <summary>
     /// Shifts content by one slot only; the caller must set dimensionIndex and prevDimIndex before
     /// calling.
     /// </summary>
@@ -298,7 +320,7 @@ public class PVPPanel : BasePanel
         levelTransformList[prevDimIndex].localScale = initialImageScale;
         levelTransformList[dimensionIndex].localScale = levelImageScale;
         LeanTween.cancel(levelTransformList[prevDimIndex]);
-        levelTransformList[dimensionIndex].GetComponent<Image>().color = alphaColor;
+        levelTransformList[prevDimIndex].GetComponent<Image>().color = alphaColor;
         Debug.Log("Dimension Index = " + dimensionIndex);
         levelTransformList[dimensionIndex].localScale = levelImageScale;
         levelTransformList[dimensionIndex].GetComponent<Image>().color = defaultColor;

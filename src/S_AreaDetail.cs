@@ -52,16 +52,16 @@ public class S_AreaDetail : MonoBehaviour
         if (areaId == _areaInfo.areaId)
         {
             // The first area is always open, whatever the trophy count or tutorial progress.
-            if (areaId == AreaId.AREA_01)
+            if (areaId == AreaId.DIMENSION_0)
             {
                 _areaImg.color = _defaultColor;
                 _pvpRef.EnableBattleButton(true);
             }
             else
             {
-                // Locked while trophies fall short, or while tutorial progress is 7 or less
+                // Locked while trophies fall short, or before the tutorial ends (progress 7)
                 // outside test mode.
-                if (C_PlayerManager.Instance.playerData.PlayerTrophies < _areaInfo.throphyRequired || (C_PlayerManager.Instance.playerData.TutorialProgress <= 7 && C_PlayFabManager.Instance.testMode == false))
+                if (C_PlayerManager.Instance.playerData.PlayerTrophies < _areaInfo.throphyRequired || (C_PlayerManager.Instance.playerData.TutorialProgress < 7 && C_PlayFabManager.Instance.testMode == false))
                 {
                     _areaImg.color = _lockedColor;
                     _pvpRef.EnableBattleButton(false);

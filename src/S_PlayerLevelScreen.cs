@@ -70,9 +70,9 @@ public class S_PlayerLevelScreen : MonoBehaviour, IPointerClickHandler
     {
         playerLevel.text = _currentLevel.ToString();
 
-        StartCoroutine(CountScore(_currentTowerHp, _currentTowerHp + _currentTowerIncrement, towerCurrentHp));
-        StartCoroutine(CountScore(_mainTowerHp, _mainTowerHp + _mainTowerIncrement, mainTowerCurrentHp));
-        StartCoroutine(CountScore(_maxEnergy, _maxEnergy + _maxEnergyIncrement, maxEnergyCurrent));
+        StartCoroutine(CountScore(_currentTowerHp, _currentTowerHp + _currentTowerIncrement, towerCurrentHp, "HP: "));
+        StartCoroutine(CountScore(_mainTowerHp, _mainTowerHp + _mainTowerIncrement, mainTowerCurrentHp, "HP: "));
+        StartCoroutine(CountScore(_maxEnergy, _maxEnergy + _maxEnergyIncrement, maxEnergyCurrent, "EN: "));
 
         StartCoroutine(CountScore(0, _currentTowerIncrement, towerIncrement));
         StartCoroutine(CountScore(0, _mainTowerIncrement, mainTowerIncrement));
@@ -99,7 +99,7 @@ public class S_PlayerLevelScreen : MonoBehaviour, IPointerClickHandler
     /// The step shrinks as the gap closes. For example, counting 0 to 6200 adds 1000 once, then
     /// 100s while the gap is over 1000, then 10s, then 1s.
     /// </summary>
-    IEnumerator CountScore(int currentValue, int endValue, Text thisText)
+    IEnumerator CountScore(int currentValue, int endValue, Text thisText, string label = " + ")
     {
         int scoreCountStep = 0;
 
@@ -133,9 +133,7 @@ public class S_PlayerLevelScreen : MonoBehaviour, IPointerClickHandler
                 currentValue = endValue;
             }
 
-            // Every counter, totals included, gets the " + " prefix, which replaces the "HP: " and
-            // "EN: " labels set in InitTowerInfo.
-            thisText.text = " + " + currentValue;
+            thisText.text = label + currentValue;
             // Realtime wait, so the count still runs if the game is paused through timeScale.
             yield return new WaitForSecondsRealtime(_scoreCountWait);
         }

@@ -101,6 +101,7 @@ public class SettingPanel : PopUpPanel
 		RateUsButton.interactable = websiteRateUsDefault.Length > 0;
 
 		InitSocialButton();
+		OnPanelClosed();
 	}
 
 	private void Start()
@@ -127,7 +128,9 @@ public class SettingPanel : PopUpPanel
 		Debug.Log ("Toggle Music start..");
 		Locator.AudioManager.MuteMusicAudio(!isOn);
 		C_GameManager.Instance.MusicActive = isOn;
-		C_GameManager.Instance.ButtonSFX ();
+		if (_panelActive) {
+			C_GameManager.Instance.ButtonSFX ();
+		}
 		if (isOn) {
 			MusicToggle.image.sprite = greenButton;
 			musicBtnText.text = onText;

@@ -79,9 +79,8 @@ public class ShopCardPrefab : MonoBehaviour, IPointerClickHandler {
         _singleCardPrice = G_FormulaOne.ShopHeroSinglePrice(_heroStaticCardInfo.rarity, _cardAvailable);
         CostText.text = _singleCardPrice.ToString();
 
+        _heroStoredInfo = heroStoredInfo;
         if (heroStoredInfo != null) {
-            _heroStoredInfo = heroStoredInfo;
-
             LevelText.text = _heroStoredInfo.heroLevel.ToString();
 
             var currentCard = _heroStoredInfo.heroCardCount;
@@ -107,7 +106,7 @@ public class ShopCardPrefab : MonoBehaviour, IPointerClickHandler {
         }
         else {
             var cardRequiredForUpgrade = G_FormulaOne.CardRequiredToUpgrade(heroStaticCardInfo.rarity, 1);
-            
+            LevelText.text = string.Empty;
             ProgressSliderGO.GetComponent<Animator>().enabled = false;
             ProgressUp.SetActive(false);
             ProgressDown.SetActive(true);

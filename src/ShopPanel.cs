@@ -25,6 +25,7 @@ public class ShopPanel : BasePanel
     public int watchAdsGemReceive = 5;
 
     private ScrollRect scrollRect;
+    private RectTransform goldContainer, gemContainer;
     private Transform scrollRectContent;
     [SerializeField] private Scrollbar Scrollbar;
 
@@ -78,25 +79,22 @@ public class ShopPanel : BasePanel
     }
 
     /// <summary>
-    /// Relies on gem being the third container from the end; fewer than three children leaves the
-    /// scroll untouched.
+    /// The gem section exists only once the store has initialized; until then the scroll is left
+    /// untouched.
     /// </summary>
     private void GetGemContainerYPos()
     {
-        if (scrollViewContent.childCount < 3) { return; }
+        if (gemContainer == null) { return; }
 
         tempPos = scrollViewContent.anchoredPosition;
-        tempPos.y = Mathf.Abs(scrollViewContent.GetChild(scrollViewContent.childCount - 3).GetComponent<RectTransform>().anchoredPosition.y);
+        tempPos.y = Mathf.Abs(gemContainer.anchoredPosition.y);
         scrollViewContent.anchoredPosition = tempPos;
     }
 
-    /// <summary>
-    /// Takes the last child as the gold container, so gold must stay the final section spawned.
-    /// </summary>
     private void GetGoldContainerYPos()
     {
         tempPos = scrollViewContent.anchoredPosition;
-        tempPos.y = Mathf.Abs(scrollViewContent.GetChild(scrollViewContent.childCount - 1).GetComponent<RectTransform>().anchoredPosition.y);
+        tempPos.y = Mathf.Abs(goldContainer.anchoredPosition.y);
         scrollViewContent.anchoredPosition = tempPos;
     }
 
@@ -320,6 +318,7 @@ public class ShopPanel : BasePanel
     void InitGoldForSale()
     {
         GameObject go_GoldForSale = Instantiate(shopContainer, spawnContainerPos, false);
+        goldContainer = go_GoldForSale.GetComponent<RectTransform>();
         ShopItemsContainer goldForSale = go_GoldForSale.GetComponent<ShopItemsContainer>();
         goldForSale.Initialize(C_LocalizationManager.instance.ShopGoldHeadTerm, null);
 
@@ -365,6 +364,7 @@ public class ShopPanel : BasePanel
     void InitGemForSale(IAPData[] iapDatas, string[] prices, decimal[] pricesValues, string _currencyPrefix, string _currencyPostFix)
     {
         GameObject go_GemForSale = Instantiate(shopContainer, spawnContainerPos, false);
+        gemContainer = go_GemForSale.GetComponent<RectTransform>();
         ShopItemsContainer gemForSale = go_GemForSale.GetComponent<ShopItemsContainer>();
         gemForSale.Initialize(C_LocalizationManager.instance.ShopGemHeadTerm, null);
 
@@ -394,7 +394,7 @@ public class ShopPanel : BasePanel
                     //Initialize gem data
                     obj.InitializeData(   shopGemConfigureInfo[i].gemReceive,
                                           shopGemConfigureInfo[i].gemSprite,
-                                          prices[i],
+                                          prices[j],
                                           iapDatas[j].id,
                                           shopGemConfigureInfo[i].gemValuePerInstance,
                                           shopGemConfigureInfo[i].gemParticleSpawnRate);                   

@@ -159,8 +159,10 @@ namespace UnityEngine
 
 		internal static void RunMessage(string message)
 		{
-			foreach (Component c in components.ToArray())
-				if (c.started && c.enabledState && !c.destroyed) Send(c, message);
+			// Scripts enabled during this pass get their first call next frame, as in Unity.
+			var due = components.FindAll(c => c.started && c.enabledState && !c.destroyed);
+			foreach (Component c in due)
+				if (c.enabledState && !c.destroyed) Send(c, message);
 		}
 
 		/// <summary>OnApplicationPause/OnApplicationQuit to every script that has woken.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store initializes on a later frame with the
-// products the game configures, priced from StoreStandIn; a purchase answers unpaid
+// products the game configures (priced 0.99, 1.99, 2.99 ... in the order they were added, unless a
+// test set a price with StoreStandIn.SetPrice); a purchase answers unpaid
 // (OnPurchaseFailed, PaymentDeclined) on a later frame unless a test called StoreStandIn.PayNextPurchase.
 using System;
 using System.Collections.Generic;
@@ -106,7 +107,7 @@ namespace UnityEngine.Purchasing
 	{
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			var products = builder.products.Select(d => new Product(d, new ProductMetadata(StoreStandIn.PriceOf(d.id), StoreStandIn.IsoCurrencyCode))).ToArray();
+			var products = builder.products.Select((d, i) => new Product(d, new ProductMetadata(StoreStandIn.PriceOf(d.id, i), StoreStandIn.IsoCurrencyCode))).ToArray();
 			var store = new StoreController(listener, new ProductCollection(products));
 			Later.Run(0f, () =>
 			{
@@ -136,15 +137,11 @@ namespace UnityEngine.Purchasing
 		/// <summary>The next purchase started is paid and reaches ProcessPurchase.</summary>
 		public static void PayNextPurchase() { payNext = true; }
 
-		// A set price, else a fixed one derived from the id: 0.99, 1.99, 4.99, 9.99 or 19.99.
-		internal static decimal PriceOf(string id)
+		// A set price, else 0.99 more for each product configured before this one.
+		internal static decimal PriceOf(string id, int position)
 		{
 			decimal price;
-			if (prices.TryGetValue(id, out price)) return price;
-			decimal[] tiers = { 0.99m, 1.99m, 4.99m, 9.99m, 19.99m };
-			int sum = 0;
-			foreach (char c in id) sum += c;
-			return tiers[sum % tiers.Length];
+			return prices.TryGetValue(id, out price) ? price : 0.99m + position;
 		}
 
 		internal static bool TakePayment()

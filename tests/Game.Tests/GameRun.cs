@@ -1,0 +1,125 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game started from 00_Launcher for a test, as the host starts it, in a fresh data folder
+    /// (PlayerPrefs and the game server's file); Click, Type and Find as the command script does them.
+    /// The game's Debug output is kept in Log.
+    /// </summary>
+    public sealed class GameRun : IDisposable
+    {
+        readonly TextWriter console = Console.Out;
+        readonly bool testMode;
+
+        public readonly StringWriter Log = new StringWriter();
+        public readonly string DataFolder = Directory.CreateTempSubdirectory("game-run").FullName;
+
+        public GameRun(bool testMode = false)
+        {
+            this.testMode = testMode;
+            Console.SetOut(Log);
+            Start();
+        }
+
+        public string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+        public string ServerFile { get { return Path.Combine(DataFolder, "playfab-server.json"); } }
+
+        /// <summary>A start of the game: the engine and the statics its managers leave behind are cleared first.</summary>
+        public void Start()
+        {
+            Player.Reset();
+            Locator.CoroutineController = null;
+            Locator.AudioManager = null;
+            Locator.UIManager = null;
+            Locator.TutorialUIManager = null;
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataFolder);
+            PlayerPrefs.Reload();
+            Scenes.Register(testMode);
+            SceneManager.LoadScene("00_Launcher");
+            Player.Step();
+        }
+
+        /// <summary>Quits (PlayerPrefs are saved) and starts again with the same data folder.</summary>
+        public void Restart()
+        {
+            Player.Quit();
+            Start();
+        }
+
+        public static GameObject Find(string path)
+        {
+            return Commands.Find(path);
+        }
+
+        public static string TextAt(string path)
+        {
+            return Find(path).GetComponent<Text>().text;
+        }
+
+        public void Click(string path)
+        {
+            if (!PointerInput.Click(Find(path))) throw new InvalidOperationException("nothing at " + path + " takes a click");
+            Player.Step();
+        }
+
+        public void Type(string path, string text)
+        {
+            var field = Find(path).GetComponent<InputField>();
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+            Player.Step();
+        }
+
+        /// <summary>Frames for that much game time.</summary>
+        public void Wait(float seconds)
+        {
+            Player.Run(seconds);
+        }
+
+        /// <summary>Frames until the condition holds; the game's web requests answer in real time, so
+        /// each frame takes at least a millisecond, and the wait fails after 30 real seconds.</summary>
+        public void WaitUntil(Func<bool> condition, string what)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed > TimeSpan.FromSeconds(30)) throw new TimeoutException("waited in vain for " + what + "\n" + Log);
+                Player.Step();
+                Thread.Sleep(1);
+            }
+        }
+
+        /// <summary>Until the scene is loaded and its screen is ready (the loading transition is gone).</summary>
+        public void WaitForScreen(string scene)
+        {
+            WaitUntil(() => Scene == scene && C_GameManager.Instance != null && C_GameManager.Instance.loadingTransition == null, scene);
+            Player.Step();
+        }
+
+        /// <summary>A new player from the login screen: guest login and the name.</summary>
+        public void NewGuest(string name)
+        {
+            WaitForScreen("LoginScreen");
+            Click("GuestLoginButton");
+            WaitUntil(() => GameObject.Find("InputName") != null, "the name input");
+            Type("NameInput", name);
+            Click("InputName/OKButton");
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+            Player.Reset();
+            Directory.Delete(DataFolder, true);
+        }
+    }
+}
