@@ -44,8 +44,7 @@ public static class Commands
                 Wait(Number(NextWord(ref rest)));
                 break;
             case "click":
-                if (!PointerInput.Click(Find(NextWord(ref rest)))) output.WriteLine("error: nothing there takes a click");
-                Player.Step();
+                if (!Click(Find(NextWord(ref rest)))) output.WriteLine("error: nothing there takes a click");
                 break;
             case "type":
                 var field = Find(NextWord(ref rest)).GetComponent<InputField>();
@@ -96,30 +95,59 @@ public static class Commands
         }
     }
 
-    /// <summary>Runs frames for that much game time, no faster than real time, as the player does: the
-    /// game's web requests (the server time) answer in real time.</summary>
+    /// <summary>A tap as a finger makes it: the press shows in one frame, the release and the click in
+    /// the next.</summary>
+    public static bool Click(GameObject target)
+    {
+        if (target.activeInHierarchy) Input.SetMouse(target.transform.position, true);
+        Player.Step();
+        bool taken = PointerInput.Click(target);
+        Player.Step();
+        return taken;
+    }
+
+    /// <summary>Runs frames for that much game time; while one of the game's web requests (the server
+    /// time) is out, no faster than real time, since it answers in real time.</summary>
     public static void Wait(float seconds)
     {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
         int frames = (int)Math.Ceiling(seconds / Player.FrameTime - 1e-4);
         for (int i = 1; i <= frames && !Player.HasQuit; i++)
         {
+            if (WWW.InFlight > 0) System.Threading.Thread.Sleep((int)(Player.FrameTime * 1000));
             Player.Step();
-            int ahead = (int)(i * Player.FrameTime * 1000 - clock.ElapsedMilliseconds);
-            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
         }
     }
 
     /// <summary>The active object at a hierarchy path ("A/B/C" from a root), or at the end of one (a unique
-    /// name or partial path among the active objects).</summary>
+    /// name or partial path among the active objects). "Name#2" is the second of the siblings so named.</summary>
     public static GameObject Find(string path)
     {
+        var segments = path.Split('/');
         var found = UnityEngine.Object.FindObjectsOfType<GameObject>()
-            .Where(go => PathOf(go.transform) == path || PathOf(go.transform).EndsWith("/" + path)).ToList();
-        var exact = found.Where(go => PathOf(go.transform) == path).ToList();
-        if (found.Count == 1 || exact.Count == 1) return found.Count == 1 ? found[0] : exact[0];
+            .Select(go => (go, top: Top(go.transform, segments, segments.Length - 1))).Where(m => m.top != null).ToList();
+        var exact = found.Where(m => m.top.parent == null).ToList();
+        if (found.Count == 1 || exact.Count == 1) return found.Count == 1 ? found[0].go : exact[0].go;
         throw new ArgumentException(found.Count == 0 ? "no active object at " + path
-            : path + " names " + found.Count + " active objects: " + string.Join(", ", found.Select(go => PathOf(go.transform))));
+            : path + " names " + found.Count + " active objects: " + string.Join(", ", found.Select(m => PathOf(m.go.transform))));
+    }
+
+    // The transform matching the first segment when t and its parents match segments[0..i], else null.
+    static Transform Top(Transform t, string[] segments, int i)
+    {
+        string name = segments[i];
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth))
+        {
+            name = name.Substring(0, hash);
+            if (t.parent == null || t.name != name) return null;
+            int seen = 0;
+            for (int c = 0; c < t.parent.childCount && t.parent.GetChild(c) != t; c++)
+                if (t.parent.GetChild(c).name == name) seen++;
+            if (seen + 1 != nth) return null;
+        }
+        else if (t.name != name) return null;
+        if (i == 0) return t;
+        return t.parent == null ? null : Top(t.parent, segments, i - 1);
     }
 
     static string PathOf(Transform t)

@@ -858,10 +858,6 @@ public class C_PlayerManager : MonoBehaviour
                 {
                     SetActiveUpdateLoading(false);
                 }
-                if (successCallback != null)
-                {
-                    successCallback();
-                }
             }, () =>
             {
                 if (showLoading)

@@ -511,8 +511,8 @@ public class S_ChestSlotData : MonoBehaviour {
                 }));
             }
 
-            // Both checks below can pass in one click. A normal chest that is unlocking while
-            // CanUnlockChest is true opens the panel twice.
+            // The two checks below exclude each other: the first needs _isUnlocking, the second
+            // !_isUnlocking.
             if(_isUnlocking && _isLocked && IsNormalChest()) {
                 OpenChestPanel();
             } 
@@ -675,8 +675,8 @@ public class S_ChestSlotData : MonoBehaviour {
             RewardPlayer(chestReceived);
 
             MainMenuPanel.RefreshPlayerUI(false);
-            // InitTimeLeft runs before the cache is cleared, so it can still read the current
-            // info.
+            // InitTimeLeft runs before the cache is refreshed, so it can still read the current
+            // info. A normal slot is then empty; a free or crown slot keeps its restarted info.
             InitTimeLeft();
             SetFrameState(false);
             _thisChestInfo = null;

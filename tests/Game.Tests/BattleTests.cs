@@ -380,6 +380,7 @@ namespace Game.Tests
         {
             StartBattle();
             int gains = 0;
+            run.Wait(0.1f);
             Player.Pause(true);
             run.Wait(1.3f);
             Player.Pause(false);

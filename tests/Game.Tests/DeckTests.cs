@@ -1,10 +1,7 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -54,7 +51,6 @@ namespace Game.Tests
             Assert.True(GameObject.Find("DeckPanel/SelectedPanel") != null);
 
             Click(Slots()[0].gameObject);
-            Player.Step();
 
             Assert.Equal("{\"currentDeckHeroes\":[11,6,3,9,0,0]}", PlayerPrefs.GetString("PlayerCurrentDeck"));
             Assert.Equal("Squarrel", Texts(Slots()[0].gameObject, "NameText")[0]);

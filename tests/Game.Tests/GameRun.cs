@@ -67,8 +67,7 @@ namespace Game.Tests
 
         public void Click(string path)
         {
-            if (!PointerInput.Click(Find(path))) throw new InvalidOperationException("nothing at " + path + " takes a click");
-            Player.Step();
+            if (!Commands.Click(Find(path))) throw new InvalidOperationException("nothing at " + path + " takes a click");
         }
 
         public void Type(string path, string text)
@@ -119,7 +118,7 @@ namespace Game.Tests
         {
             Console.SetOut(console);
             Player.Reset();
-            Directory.Delete(DataFolder, true);
+            if (Directory.Exists(DataFolder)) Directory.Delete(DataFolder, true);
         }
     }
 }

@@ -10,6 +10,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
+		/// <summary>Requests not answered yet; the host runs frames no faster than real time while one is.</summary>
+		public static int InFlight;
+
 		readonly Task<string> request;
 		readonly int startFrame;
 		string failure;
@@ -18,7 +21,9 @@ namespace UnityEngine
 		{
 			this.url = url;
 			startFrame = Time.frameCount;
+			System.Threading.Interlocked.Increment(ref InFlight);
 			request = Get(url);
+			request.ContinueWith(t => System.Threading.Interlocked.Decrement(ref InFlight));
 		}
 
 		public string url { get; private set; }

@@ -8,15 +8,14 @@ namespace UnityEngine.EventSystems
 {
 	public static class PointerInput
 	{
-		/// <summary>A press and release on the object: pointer down, up and click handlers in Unity's
-		/// order (each on the nearest object up the hierarchy that handles it). Returns false when the
+		/// <summary>The release of a press on the object (the host shows the press a frame before): pointer
+		/// down, up and click handlers in Unity's order (each on the nearest object up the hierarchy that handles it). Returns false when the
 		/// object is inactive, blocked, or nothing handles the press.</summary>
 		public static bool Click(GameObject target)
 		{
 			if (!Reachable(target)) return false;
 			Vector2 position = target.transform.position;
 			var e = NewEvent(target, position);
-			Input.SetMouse(position, true);
 			Input.SetMouse(position, false);
 			var press = Send<IPointerDownHandler>(Handler<IPointerDownHandler>(target), h => h.OnPointerDown(e));
 			var click = Handler<IPointerClickHandler>(target);
