@@ -858,6 +858,10 @@ public class C_PlayerManager : MonoBehaviour
                 {
                     SetActiveUpdateLoading(false);
                 }
+                if (successCallback != null)
+                {
+                    successCallback();
+                }
             }, () =>
             {
                 if (showLoading)

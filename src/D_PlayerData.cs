@@ -81,7 +81,7 @@ public class D_PlayerData {
 
 		//free chests
 		_chestOwned.allOwnedChest.Add(new PD_OwnedChestInfo(
-			DateTime.Now.AddSeconds( ( D_AllStaticDatas.GetThisChestUnlockDura( ChestRarity.COMMON, 
+			ServerTimeGetter.singleton.GetCurrentDateTimeInUTC8().AddSeconds( ( D_AllStaticDatas.GetThisChestUnlockDura( ChestRarity.COMMON, 
 			AreaId.AREA_FREECHEST) ) + 1).ToString(),
 			ChestRarity.COMMON, 
 			AreaId.AREA_FREECHEST, 

@@ -679,7 +679,7 @@ public class S_ChestSlotData : MonoBehaviour {
             // info. A normal slot is then empty; a free or crown slot keeps its restarted info.
             InitTimeLeft();
             SetFrameState(false);
-            _thisChestInfo = null;
+            _thisChestInfo = C_PlayerManager.Instance.GetThisChestInfo(thisSlotId);
         }
     }
 

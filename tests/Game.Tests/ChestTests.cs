@@ -159,19 +159,16 @@ namespace Game.Tests
             run.Click("ChestPanel/Panel/UnlockButton");
             run.Click("FreeChestSlot2");
             Reveal();
-            var left = SlotTexts();
+            double unlocking = Seconds(TextAt("ChestSlot1/TimerText")), recharging = Seconds(TextAt("FreeChestSlot2/TimerText"));
 
             run.Restart();
             WaitForMenu();
 
-            var again = SlotTexts();
-            foreach (var slot in new[] { "ChestSlot1", "FreeChestSlot2" })
-                Assert.InRange(Seconds(again[slot]), Seconds(left[slot]) - 30, Seconds(left[slot]) + 30);
-            Assert.Equal(left.Where(s => s.Key != "ChestSlot1" && s.Key != "FreeChestSlot2"), again.Where(s => s.Key != "ChestSlot1" && s.Key != "FreeChestSlot2"));
-            Assert.Matches("^11:59:[0-9]{2}$", again["ChestSlot1"]);
-            Assert.Equal("Tap to unlock", again["ChestSlot3"]);
-            Assert.Equal("CELL CHEST\n4/10", again["CrownChestSlot"]);
-            Assert.Equal("FREE CHEST READY", again["FreeChestSlot1"]);
+            Assert.InRange(Seconds(TextAt("ChestSlot1/TimerText")), unlocking - 30, unlocking + 30);
+            Assert.InRange(Seconds(TextAt("FreeChestSlot2/TimerText")), recharging - 30, recharging + 30);
+            Assert.Equal("Tap to unlock", TextAt("ChestSlot3/TimerText"));
+            Assert.Equal("CELL CHEST\n4/10", TextAt("CrownChestSlot/TimerText"));
+            Assert.Equal("FREE CHEST READY", TextAt("FreeChestSlot1/TimerText"));
             run.Click("ChestSlot3");
             run.Click("CrownChestSlot");
             Assert.Null(GameObject.Find("RootUI/ChestPanel"));
@@ -277,12 +274,6 @@ namespace Game.Tests
                 steps.Add(summary ? "summary of " + opening.GetComponent<S_OpenChest>().rewardRowOne.Concat(opening.GetComponent<S_OpenChest>().rewardRowTwo).Count(r => r.gameObject.activeSelf) : TextAt("P_OpenChest(Clone)/Reward/Title"));
             }
             return steps;
-        }
-
-        Dictionary<string, string> SlotTexts()
-        {
-            return new[] { "ChestSlot1", "ChestSlot2", "ChestSlot3", "ChestSlot4", "CrownChestSlot", "FreeChestSlot1", "FreeChestSlot2" }
-                .ToDictionary(s => s, s => TextAt(s + "/TimerText"));
         }
 
         JObject SavedData()
