@@ -173,8 +173,8 @@ public static class Commands
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
-    // One line per active object that shows something (a text, an image's sprite, a button, a field, a
-    // toggle) or has a child that does, indented by depth.
+    // One line per active object that shows something (a text, a sprite, a button, a field, a toggle, a
+    // slider) or has a child that does, indented by depth; world objects with their position.
     static bool Show(Transform t, int depth, List<string> lines)
     {
         int at = lines.Count;
@@ -197,13 +197,18 @@ public static class Commands
         var parts = new List<string>();
         foreach (var c in go.GetComponents<Component>())
         {
-            if (c is Behaviour b && !b.enabled) continue;
+            if ((c is Behaviour b && !b.enabled) || (c is Renderer r && !r.enabled)) continue;
             if (c is Text text && text.color.a > 0 && text.text.Length > 0) parts.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
             else if (c is Image image && image.sprite != null) parts.Add("[" + image.sprite.name + "]");
             else if (c is InputField input) parts.Add("<input \"" + input.text + "\">");
             else if (c is Button) parts.Add("<button>");
             else if (c is Toggle toggle) parts.Add(toggle.isOn ? "<toggle on>" : "<toggle off>");
+            else if (c is Slider slider) parts.Add("<slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + "/" + slider.maxValue.ToString("0.##", CultureInfo.InvariantCulture) + ">");
+            else if (c is SpriteRenderer sprite && sprite.sprite != null) parts.Add("[" + sprite.sprite.name + "]");
         }
+        // World objects (tiles, units, platforms) show where they stand, for `touch` and `drag`.
+        if (parts.Count > 0 && !(go.transform is RectTransform))
+            parts.Add(string.Format(CultureInfo.InvariantCulture, "@({0:0.##}, {1:0.##})", go.transform.position.x, go.transform.position.y));
         return parts.Count == 0 ? "" : " " + string.Join(" ", parts);
     }
 }

@@ -100,10 +100,10 @@ public class S_BatteryIndicator : MonoBehaviour
 			{
 				if (whiteBatteryBars[i])
 				{
-					// Tweens from transparent white to red over 0.3s and back once; the tween's
-					// value is not applied to the sprite here.
+					// Tweens from transparent white to red over 0.3s and back once.
+					SpriteRenderer bar = whiteBatteryBars[i];
 					LeanTween.value(whiteBatteryBars[i].gameObject, whiteColorAlphaStart, whiteColorAlphaEnd, 0.3f)
-						.setLoopPingPong(1);
+						.setOnUpdate((Color c) => bar.color = c).setLoopPingPong(1);
 				}
 			}
 		}

@@ -17,6 +17,7 @@ public class LTDescr
 	readonly Action start;
 	readonly Action<float> set;
 	Action onComplete;
+	internal Action<Color> onUpdateColor;
 	LeanTweenType ease = LeanTweenType.linear;
 	LeanTweenType loopType = LeanTweenType.once;
 	int loopCount;
@@ -36,6 +37,12 @@ public class LTDescr
 	public LTDescr setOnComplete(Action onComplete)
 	{
 		this.onComplete = onComplete;
+		return this;
+	}
+
+	public LTDescr setOnUpdate(Action<Color> onUpdate)
+	{
+		onUpdateColor = onUpdate;
 		return this;
 	}
 

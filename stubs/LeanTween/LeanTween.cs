@@ -54,10 +54,12 @@ public static class LeanTween
 		return Add(gameObject, time, () => from = trans.localRotation, v => trans.localRotation = from * Quaternion.AngleAxis(add * v, axis));
 	}
 
-	/// <summary>A colour tween with no update callback: it runs its time and sets nothing.</summary>
+	/// <summary>A colour tween: each step hands the colour to its setOnUpdate callback, if any.</summary>
 	public static LTDescr value(GameObject gameObject, Color from, Color to, float time)
 	{
-		return Add(gameObject, time, null, null);
+		LTDescr tween = null;
+		tween = Add(gameObject, time, null, v => tween.onUpdateColor?.Invoke(Color.Lerp(from, to, v)));
+		return tween;
 	}
 
 	public static LTDescr delayedCall(float delayTime, Action callback)

@@ -272,6 +272,11 @@ namespace UnityEngine
 		void SetField(AnimatedFieldData key)
 		{
 			Transform target = string.IsNullOrEmpty(key.path) ? transform : transform.Find(key.path);
+			if (key.component == "GameObject" && target != null)
+			{
+				target.gameObject.SetActive(bool.Parse(key.value)); // Unity's animated "Is Active" (m_IsActive)
+				return;
+			}
 			Type type = AssetLoader.FindType(key.component);
 			Component c = target != null && type != null ? target.gameObject.GetComponent(type) : null;
 			if (c == null)
