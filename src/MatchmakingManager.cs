@@ -356,6 +356,8 @@ public class MatchmakingManager : Photon.PunBehaviour
 
             if(waitime <= 0)
             {
+                // The search is over: the disconnect must not start a new one.
+                cancelFindMatch = true;
                 PhotonNetwork.Disconnect();
             }
             

@@ -58,16 +58,16 @@ public class MatchmakingPanel : BasePanel
     }//OnEnable
 
     /// <summary>
-    /// The Photon disconnect happens only when a connection exists. The cancel flag, button
-    /// re-enable and panel close always happen.
+    /// The Photon disconnect happens only when a connection exists or is being made. The search
+    /// stop, cancel flag, button re-enable and panel close always happen.
     /// </summary>
     void OnCancelButton()
     {
-        if (PhotonNetwork.connected)
+        if (PhotonNetwork.connectionState != ConnectionState.Disconnected)
         {
             PhotonNetwork.Disconnect();
-            MatchmakingManager.instance.StopAllCoroutines();
         }
+        MatchmakingManager.instance.StopAllCoroutines();
 
         MatchmakingManager.instance.cancelFindMatch = true;
         // Re-enables the battle button so the player can search again.
@@ -95,17 +95,17 @@ public class MatchmakingPanel : BasePanel
         background.sprite = backgroundSprite[rng];
         middleImg.sprite = D_AllStaticDatas.GetAreaInfo((AreaId)_pvpRef.dimensionIndex).areaSprite;
 
-        // Neighbours wrap around the range 0..levelCount. With levelCount 5, index 0 shows 5 on
-        // the left and 1 on the right. Index 5 shows 4 on the left and DIMENSION_0 on the right.
+        // Neighbours wrap around the range 0..levelCount-1. With levelCount 5, index 0 shows 4 on
+        // the left and 1 on the right. Index 4 shows 3 on the left and DIMENSION_0 on the right.
         if (_pvpRef.dimensionIndex - 1 < 0)
         {
-            leftImg.sprite = D_AllStaticDatas.GetAreaInfo((AreaId)_pvpRef.levelCount).areaSprite;
+            leftImg.sprite = D_AllStaticDatas.GetAreaInfo((AreaId)_pvpRef.levelCount - 1).areaSprite;
         }
         else
         {
             leftImg.sprite = D_AllStaticDatas.GetAreaInfo((AreaId)_pvpRef.dimensionIndex - 1).areaSprite;
         }
-        if (_pvpRef.dimensionIndex + 1 > _pvpRef.levelCount)
+        if (_pvpRef.dimensionIndex + 1 >= _pvpRef.levelCount)
         {
             rightImg.sprite = D_AllStaticDatas.GetAreaInfo(AreaId.DIMENSION_0).areaSprite;
         }

@@ -54,6 +54,10 @@ public static class NetworkHelper {
             while (type.IsArray)
                 type = type.GetElementType();
 
+            // A list of allowed values, such as Undying Hero's hero ids.
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                return IsAllowed(type.GetGenericArguments()[0]);
+
             if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(object))
                 return true;
 
