@@ -106,6 +106,18 @@ public class C_BattleResult : C_GameController
         // Must be set before the animators below run, because the core pop-ups and OnPopUpDone
         // read it.
         currentResult = result;
+
+        /* cache the latest tutorial completed, for unlocking new stuffs */
+        if( currentResult.ContainsTag( "tutorial" ) )
+        {
+            C_GameManager.Instance.prevBattleRecord = new PrevBattleRecord
+            {
+                tags = new KeyTag[]
+                {
+                    new KeyTag { tagName = "tutorialEnd", tagValue = currentResult.GetTagValue( "tutorial" ) }
+                }
+            };
+        }
         
         txtPlayerLeftName.text = result.playerLeft.playerName;
         txtPlayerRightName.text = result.playerRight.playerName;
@@ -202,18 +214,6 @@ public class C_BattleResult : C_GameController
 
         txtCoinCount.text = "+" + result.reward.coinGain.ToString();
         txtTrophyCount.text = "+" + result.reward.trophyGain.ToString();
-
-        /* cache the latest tutorial completed, for unlocking new stuffs */
-        if( currentResult.ContainsTag( "tutorial" ) )
-        {
-            C_GameManager.Instance.prevBattleRecord = new PrevBattleRecord
-            {
-                tags = new KeyTag[]
-                {
-                    new KeyTag { tagName = "tutorialEnd", tagValue = currentResult.GetTagValue( "tutorial" ) }
-                }
-            };
-        }
 
         if (Locator.AudioManager != null)
         {

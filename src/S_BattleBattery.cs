@@ -168,7 +168,8 @@ public class S_BattleBattery : S_TowerObject
 
     public void TakeDamage(double damage, bool isCritical = false)
     {
-        if (immune)
+        // A destroyed battery takes no more hits, so two hits in one step count one core.
+        if (immune || BatteryStateDestroyed)
             return;
 
         double lastHealth = _batteryState.Value;

@@ -76,12 +76,12 @@ public class S_ConCard_UndyingHero : S_ConsumableCard
             allHeroInDeck.Add(id);
         }
 
-        // Tower 2
+        // Tower 2: its deck from the battle board, as only a player's tower control holds a deck
         if (_towerControl.controllerTower.controllerBattle.controllerTowerPlayers[1].controlType != ControlPanelType.NONE)
         {
-            HeroId[] newOpponentHeroDeck = _towerControl.controllerTower.controllerBattle.controllerTowerPlayers[1].towerControl.GetHeroIdsFromDeck();
-            foreach (HeroId id in newOpponentHeroDeck)
+            foreach (CardInfo card in _towerControl.controllerTower.controllerBattle.battleBoardData.players[1].playerDeck.cards)
             {
+                HeroId id = card.heroId;
                 if (allHeroInDeck.Contains(id) == true)
                 {
                     continue;

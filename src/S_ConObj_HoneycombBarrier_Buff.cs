@@ -59,8 +59,8 @@ public class S_ConObj_HoneycombBarrier_Buff : S_Consumable
 
     protected override void OnHitBullet(S_UnitBullet bullet)
     {
-        // Special bullets pass through unreflected.
-        if (bullet.type == BulletType.SPECIAL)
+        // Special bullets and the owner's own bullets pass through unreflected.
+        if (bullet.type == BulletType.SPECIAL || bullet.towerId == controllerTower.towerId)
             return;
 
         // The velocity may sit on the bullet or on its parent; whichever is found first is

@@ -42,8 +42,8 @@ public class S_ConObj_TheClaw : S_Consumable
 
     private IEnumerator GrabThisUnit(S_Unit thisUnit)
     {
-        // return if hero belongs to player
-        if (thisUnit.towerId == controllerTower.towerId && !thisUnit.Immune)
+        // return if hero belongs to player or is immune
+        if (thisUnit.towerId == controllerTower.towerId || thisUnit.Immune)
         {
             yield break;
         }

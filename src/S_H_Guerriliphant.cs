@@ -106,12 +106,12 @@ public class S_H_Guerriliphant : S_Unit {
 			//Effect
 			GameObject specialInstance = Instantiate(SpecialAttackEffectPrefab,unitPlatform.transform.position,Quaternion.identity) as GameObject;
             // Damage taken is scaled by attackSpecialTankMultiplier for attackSpecialTankDuration
-            // seconds; the effect object is destroyed after the same delay.
+            // seconds; the effect object is destroyed when the modifier ends.
             AddStatsModifier(
                 new DamageTakenSM(
                     this.attackSpecialTankMultiplier,
                     this.attackSpecialTankDuration,
-                    specialInstance, () => { Destroy(specialInstance, this.attackSpecialTankDuration);}
+                    specialInstance, () => { Destroy(specialInstance);}
                 )
             );
 			specialInstance.transform.localScale = Vector3.Scale(specialInstance.transform.localScale, scale);

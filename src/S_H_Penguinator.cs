@@ -113,7 +113,7 @@ public class S_H_Penguinator : S_Unit
 			for (int i = 0; i < opponentBatteries.Length; i++) {
 				// An empty platform points the barrage at its battery, skipped if inactive;
 				// otherwise it targets the unit on it.
-				if (opponentPlatforms[i].PlatformAvailable && !opponentPlatforms[i].UnitExists)
+				if (!opponentPlatforms[i].UnitExists)
                 {
 					if (!opponentBatteries[i].BatteryActive)
 						continue;
@@ -122,7 +122,6 @@ public class S_H_Penguinator : S_Unit
                 }
                 else
 				{
-					// Reached for unavailable platforms as well, which assumes Unit is set there.
 					targets.Add(opponentPlatforms[i].Unit.transform.position);
 				}
 			}

@@ -76,7 +76,7 @@ public class S_H_Platypusrex : S_Unit {
             shotBullet.transform.localScale = Vector3.Scale(shotBullet.transform.localScale, attackScale);
 
             bullet.GetComponent<Rigidbody2D>().velocity = attackDirection * projectileSpeed;
-            shotBullet.InitializeSpecialBullet(controllerTower, _damage, BulletType.NORMAL);
+            shotBullet.InitializeBullet(controllerTower, _damage, currentBulletInfo, BulletType.NORMAL);
             // Every spawned bullet removes itself after 5 seconds if it hits nothing.
             shotBullet.StartCoroutine(shotBullet.BulletDecay(5.0f));
 

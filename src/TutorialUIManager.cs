@@ -155,13 +155,16 @@ public class TutorialUIManager
         // Tutorial邏輯分岐
         switch (C_PlayerManager.Instance.playerData.TutorialProgress)
         {
-            // The gem grant runs whenever step 4 is shown while TutorialProgress is 2. Running the
-            // same tutorial again grants the gems again.
+            // The gem grant runs when step 4 is first shown while TutorialProgress is 2; the
+            // PlayerPrefs key keeps a replay of the step from granting again.
             case 2:
                 switch (nextStepIndex)
                 {
                     case 4:
+                        if (PlayerPrefs.HasKey("tutorial_mm_1_gems")) break;
+                        PlayerPrefs.SetInt("tutorial_mm_1_gems", 0);
                         C_PlayerManager.Instance.playerData.PlayerGems += 18;
+                        C_PlayerManager.Instance.SaveGoldAndGem(false);
                         
                         // The player UI is refreshed only when something is subscribed to the
                         // delegate.
