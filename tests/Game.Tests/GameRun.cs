@@ -25,6 +25,7 @@ namespace Game.Tests
         public GameRun(bool testMode = false)
         {
             this.testMode = testMode;
+            UnityEngine.Random.InitState(1); // the same boards and draws on every run
             Console.SetOut(Log);
             Start();
         }
