@@ -829,10 +829,12 @@ public class C_Grid : C_GameController
             OnFillDone(this, null);
 
         // When no move is possible, every cell is cleared and the board is filled again. These
-        // clears are not counted as cleared tiles.
+        // clears are not counted as cleared tiles. The new fill owns the state from here, so this
+        // one ends at once.
         if (!IsGetPotentialMatches())
         {
             RefillTiles();
+            yield break;
         }
 
         // isFilling stays true up to here, so ReleasedTile only bounces tiles during a fill and
