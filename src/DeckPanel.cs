@@ -79,6 +79,7 @@ public class DeckPanel : BasePanel {
 	}
 
 	private void OnRestoreUiState(bool isOn){
+		GetComponent<UnityEngine.UI.GraphicRaycaster> ().enabled = isOn;
 		// Raised on every menu open, also for a deck without SQUARREL.
 		if (tutorialCurrentCardPrefab != null)
 			tutorialCurrentCardPrefab.GetComponent<UnityEngine.UI.GraphicRaycaster> ().enabled = isOn;

@@ -8,16 +8,20 @@ namespace UnityEngine
 
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
-		/// <summary>The first active camera tagged MainCamera, else the first active camera.</summary>
+		static Camera tagged;
+
+		/// <summary>The first active camera tagged MainCamera, else the first active camera; the tagged one is kept
+		/// while it stays so, as Unity caches it.</summary>
 		public static Camera main
 		{
 			get
 			{
+				if (tagged != null && tagged.isActiveAndEnabled && tagged.tag == "MainCamera") return tagged;
 				Camera first = null;
 				foreach (var c in FindObjectsOfType<Camera>())
 				{
 					if (!c.isActiveAndEnabled) continue;
-					if (c.tag == "MainCamera") return c;
+					if (c.tag == "MainCamera") return tagged = c;
 					if (first == null) first = c;
 				}
 				return first;
