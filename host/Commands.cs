@@ -54,10 +54,13 @@ public static class Commands
                 Player.Step();
                 break;
             case "drag":
-                var dragged = Find(NextWord(ref rest));
+                string first = NextWord(ref rest);
+                bool fromPoint = float.TryParse(first, NumberStyles.Float, CultureInfo.InvariantCulture, out float fromX);
+                var dragged = fromPoint ? null : Find(first);
+                Vector2 from = fromPoint ? new Vector2(fromX, Number(NextWord(ref rest))) : (Vector2)dragged.transform.position;
                 var to = new Vector2(Number(NextWord(ref rest)), Number(NextWord(ref rest)));
-                Vector2 from = dragged.transform.position;
-                if (dragged.transform is RectTransform) PointerInput.Drag(dragged, from, to);
+                if (dragged != null && dragged.transform is RectTransform)
+                    PointerInput.Drag(dragged, from, Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(to) : to);
                 else
                 {
                     MouseEvents.Down(from);

@@ -53,7 +53,7 @@ namespace Game.Tests
             return JObject.Parse(File.ReadAllText(run.ServerFile))[Login]["Data"][key];
         }
 
-        /// <summary>The battle button of the first arena at that saved progress, to the tutorial's first clip.</summary>
+        /// <summary>The battle button of the first arena at that saved progress, to the tutorial's prefab in the battle.</summary>
         void TutorialBattle(int progress)
         {
             Saved(progress);
@@ -221,7 +221,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TutorialFiveOpensOnlyTheTopPlatformForSquarrelThenTheEnemyAnswers()
+        public void TutorialFiveOpensOnlyTheTopPlatformForSquarrelThenTheEnemyAnswersAndALossMovesOnToo()
         {
             TutorialBattle(5);
             AfterClip("Phase_1");
@@ -232,7 +232,15 @@ namespace Game.Tests
             Assert.Equal(HeroId.SQUARREL, Tower(0).GetTowerUnitAtPlatform(0).heroId);
             Assert.Equal(HeroId.SQUARREL, Tower(1).GetTowerUnitAtPlatform(2).heroId);
             Assert.All(Tower(0).GetTowerPlatforms(), p => Assert.True(p.PlatformAvailable));
-            WinAndAssertSavedProgress(6);
+
+            // A lost tutorial moves on too, also when the menu still holds the record of an earlier tutorial's win.
+            C_GameManager.Instance.prevBattleRecord = new PrevBattleRecord { tags = new[] { new KeyTag { tagName = "tutorialEnd", tagValue = "4" } } };
+            Tower(0).battleBatteries[2].TakeDamage(1e6);
+            run.WaitUntil(() => GameObject.Find("ConfirmButton") != null, "the result");
+            run.Click("ConfirmButton");
+            run.WaitForScreen("01_MainMenuScene");
+            Assert.Equal(6, Data.TutorialProgress);
+            Assert.Equal("6", SavedData("PlayerTutorialProgress").ToString());
         }
 
         [Fact]
@@ -301,6 +309,7 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("RootUI/GreyPanel"));
             Assert.Null(GameObject.Find("TutorialPanel"));
             Assert.NotNull(GameObject.Find("P_OpenChest(Clone)"));
+            Assert.True(Object.FindObjectOfType<DeckPanel>().GetComponent<GraphicRaycaster>().enabled);
             Assert.Equal("2", SavedData("PlayerTutorialProgress").ToString());
         }
 
