@@ -638,6 +638,7 @@ public class C_PlayerManager : MonoBehaviour
         {
             if (_consumableDictionary.ContainsKey(consumable.consumableType))
             {
+                _consumableDictionary[consumable.consumableType] = consumable; // a re-login loads new objects
                 continue;
             }
 
