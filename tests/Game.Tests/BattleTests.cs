@@ -36,17 +36,8 @@ namespace Game.Tests
         /// opponent), of that length; pick chooses the consumable, else the ready button is pressed.</summary>
         void StartBattle(float gameTime = 180f, List<ConsumablesInfo> consumables = null, Action pick = null)
         {
-            run.NewGuest("Tester");
-            run.WaitForScreen("01_MainMenuScene");
-            var gm = C_GameManager.Instance;
-            var ai = D_AllStaticDatas.GetRandomAiProfile(0);
             var deck = new DeckInfo { cards = new[] { Card(HeroId.SQUARREL), Card(HeroId.HAPPYHORSIE), Card(HeroId.COMBATWOMBAT), Card(HeroId.PENGUINATOR), Card(HeroId.PLATYPUSREX) } };
-            gm.battleBoard = gm.GenerateBattleBoard(AreaId.DIMENSION_1, deck, consumables ?? new List<ConsumablesInfo>(), C_PlayerManager.Instance.PlayerLevel,
-                Data.PlayerTrophies, Data.PlayerName, ai.aiDeck, null, ai.aiLevel, Data.PlayerTrophies, "Bot",
-                new BattleReward { coinGain = 7, trophyGain = 20, chestRarity = ChestRarity.COMMON }, new BattlePenalty { trophyLoss = 15 }, ai);
-            gm.battleBoard.gameTime = gameTime;
-            gm.StartCoroutine(gm.SwitchScene(GameDefine.SceneDefine.Battle, new LoadingTransitionInfo(LoadingTransitionType.FADE_IMAGE, 1f), gm.FakeLoad(0f, 0.5f, 1f)));
-            run.WaitUntil(() => Object.FindObjectOfType<S_ConsumableSelection>() != null, "the consumable pick");
+            run.LoadAiBattle(deck, consumables ?? new List<ConsumablesInfo>(), gameTime);
             if (pick != null) pick();
             else run.Click("ReadyButton");
             run.WaitUntil(() => Battle.timeStarted, "the battle start");
@@ -104,7 +95,7 @@ namespace Game.Tests
 
         S_Unit PlaceHero(int tower, HeroId id, int platform)
         {
-            return Tower(tower).PlaceHero(G_FormulaOne.GenerateHeroCard(1, D_AllStaticDatas.GetHeroCardInfo(id)), platform, false, false, null, false);
+            return GameRun.PlaceHero(Tower(tower), id, platform);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -113,6 +114,29 @@ namespace Game.Tests
             WaitUntil(() => GameObject.Find("InputName") != null, "the name input");
             Type("NameInput", name);
             Click("InputName/OKButton");
+        }
+
+        /// <summary>A new player's battle against an AI of the lowest tier, the board built as the PVP page
+        /// builds it when no opponent is found, of that length; returns once the consumable pick shows.</summary>
+        public void LoadAiBattle(DeckInfo deck, List<ConsumablesInfo> consumables, float gameTime = 180f)
+        {
+            NewGuest("Tester");
+            WaitForScreen("01_MainMenuScene");
+            var gm = C_GameManager.Instance;
+            var data = C_PlayerManager.Instance.playerData;
+            var ai = D_AllStaticDatas.GetRandomAiProfile(0);
+            gm.battleBoard = gm.GenerateBattleBoard(AreaId.DIMENSION_1, deck, consumables, C_PlayerManager.Instance.PlayerLevel,
+                data.PlayerTrophies, data.PlayerName, ai.aiDeck, null, ai.aiLevel, data.PlayerTrophies, "Bot",
+                new BattleReward { coinGain = 7, trophyGain = 20, chestRarity = ChestRarity.COMMON }, new BattlePenalty { trophyLoss = 15 }, ai);
+            gm.battleBoard.gameTime = gameTime;
+            gm.StartCoroutine(gm.SwitchScene(GameDefine.SceneDefine.Battle, new LoadingTransitionInfo(LoadingTransitionType.FADE_IMAGE, 1f), gm.FakeLoad(0f, 0.5f, 1f)));
+            WaitUntil(() => UnityEngine.Object.FindObjectOfType<S_ConsumableSelection>() != null, "the consumable pick");
+        }
+
+        /// <summary>A level-1 hero placed on a platform of that tower, as a played card places it.</summary>
+        public static S_Unit PlaceHero(C_Tower tower, HeroId id, int platform)
+        {
+            return tower.PlaceHero(G_FormulaOne.GenerateHeroCard(1, D_AllStaticDatas.GetHeroCardInfo(id)), platform, false, false, null, false);
         }
 
         public void Dispose()

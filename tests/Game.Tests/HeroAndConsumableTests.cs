@@ -31,19 +31,10 @@ namespace Game.Tests
         /// AI stays idle. The deck holds every hero unless given, so that the battle loads every unit.</summary>
         void StartBattle(ConsumableType? consumable = null, params HeroId[] heroes)
         {
-            run.NewGuest("Tester");
-            run.WaitForScreen("01_MainMenuScene");
-            var gm = C_GameManager.Instance;
-            var data = C_PlayerManager.Instance.playerData;
-            var ai = D_AllStaticDatas.GetRandomAiProfile(0);
             if (heroes.Length == 0) heroes = Enumerable.Range(1, 12).Select(i => (HeroId)i).ToArray();
             var deck = new DeckInfo { cards = heroes.Select(id => new CardInfo { heroId = id, level = 1 }).ToArray() };
             var owned = consumable == null ? new List<ConsumablesInfo>() : new List<ConsumablesInfo> { new ConsumablesInfo(consumable.Value, 2) };
-            gm.battleBoard = gm.GenerateBattleBoard(AreaId.DIMENSION_1, deck, owned, C_PlayerManager.Instance.PlayerLevel, data.PlayerTrophies, data.PlayerName,
-                ai.aiDeck, null, ai.aiLevel, data.PlayerTrophies, "Bot", new BattleReward { coinGain = 7, trophyGain = 20, chestRarity = ChestRarity.COMMON },
-                new BattlePenalty { trophyLoss = 15 }, ai);
-            gm.StartCoroutine(gm.SwitchScene(GameDefine.SceneDefine.Battle, new LoadingTransitionInfo(LoadingTransitionType.FADE_IMAGE, 1f), gm.FakeLoad(0f, 0.5f, 1f)));
-            run.WaitUntil(() => Object.FindObjectOfType<S_ConsumableSelection>() != null, "the consumable pick");
+            run.LoadAiBattle(deck, owned);
             if (consumable != null) run.Click("Frame_0");
             run.Click("ReadyButton");
             run.WaitUntil(() => Battle.timeStarted, "the battle start");
@@ -52,7 +43,7 @@ namespace Game.Tests
 
         static S_Unit Place(int tower, HeroId id, int platform)
         {
-            return Tower(tower).PlaceHero(G_FormulaOne.GenerateHeroCard(1, D_AllStaticDatas.GetHeroCardInfo(id)), platform, false, false, null, false);
+            return GameRun.PlaceHero(Tower(tower), id, platform);
         }
 
         /// <summary>The field cleared of shots, walls and consumables, every battery full, enemy Squarrels on all five
