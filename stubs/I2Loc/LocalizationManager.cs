@@ -74,9 +74,7 @@ namespace I2.Loc
 				return;
 			languages = new List<string>();
 			terms = new Dictionary<string, string[]>();
-			// The Resources folder the asset loader reads.
-			string root = Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR") ?? Path.Combine(AppContext.BaseDirectory, "Resources");
-			string path = Path.Combine(root, DataFile);
+			string path = Path.Combine(AssetLoader.Root, DataFile);
 			if (!File.Exists(path))
 			{
 				Debug.LogWarning("I2 Localization: no language data at " + path);
