@@ -86,8 +86,9 @@ namespace Game.Tests
             Player.Run(seconds);
         }
 
-        /// <summary>Frames until the condition holds; the game's web requests answer in real time, so
-        /// each frame takes at least a millisecond, and the wait fails after 30 real seconds.</summary>
+        /// <summary>Frames until the condition holds; while one of the game's web requests is out (they
+        /// answer in real time) each frame takes at least a millisecond, as the host's wait does; the wait
+        /// fails after 30 real seconds.</summary>
         public void WaitUntil(Func<bool> condition, string what)
         {
             var clock = Stopwatch.StartNew();
@@ -95,7 +96,7 @@ namespace Game.Tests
             {
                 if (clock.Elapsed > TimeSpan.FromSeconds(30)) throw new TimeoutException("waited in vain for " + what + "\n" + Log);
                 Player.Step();
-                Thread.Sleep(1);
+                if (WWW.InFlight > 0) Thread.Sleep(1);
             }
         }
 
