@@ -1765,7 +1765,8 @@ public class C_Grid : C_GameController
     /// <summary>
     /// Clears one cell and puts an EMPTY in its place. Returns true only when a tile was cleared.
     /// With byRefill, the tile is not counted in clearedTiles and no power sound plays. With
-    /// byPower, no power sound plays and CLEAR_COLOR tiles are left standing. Cells without
+    /// byPower, no power sound plays. CLEAR_COLOR tiles are left standing by a power clear and while
+    /// the grid is filling, when their Clear would be dropped. Cells without
     /// S_Tile_Colored, not clearable, or already clearing are left unchanged.
     /// </summary>
     public bool ClearTile(int x, int y, bool byRefill = false, bool byPower = false)           // this is clearing tile called by clear match
@@ -1786,7 +1787,7 @@ public class C_Grid : C_GameController
 
         if (tile != null && tile.GetComponent<S_Tile_Colored>() != null)                    // check if tile is valid
         {
-            if (tile.TypeInfo == TileType.CLEAR_COLOR && byPower)                           // tile color special case
+            if (tile.TypeInfo == TileType.CLEAR_COLOR && (byPower || isFilling))            // tile color special case
             {
                 return false;
             }

@@ -33,7 +33,9 @@ public class C_HeroHealthBar : C_GameController
 
     public void InitializeHeroHealthBar(object sender, UnitStateInfo e)
     {
-        S_HeroHealthBar bar = _pool.Find(b => !b.gameObject.activeSelf);
+        // A bar is free while no unit owns it; a hidden unit (arriving, held) keeps its own.
+        S_HeroHealthBar bar;
+        if (!_bars.TryGetValue(e.unit, out bar)) bar = _pool.Find(b => !_bars.ContainsValue(b));
         if (bar == null)
         {
             bar = Instantiate(heroHealthBarPrefab, transform, false).GetComponent<S_HeroHealthBar>();

@@ -80,7 +80,8 @@ public class S_H_CombatWombat : S_Unit {
 			inst.bulletInfo = currentBulletInfo;
 			inst.bulletType = BulletType.NORMAL;
 			inst.GetComponent<Rigidbody2D>().velocity = attackDirection * projectileSpeed;
-			inst.InitializeBullet(this.controllerTower,this._damage, currentBulletInfo, BulletType.NORMAL);
+			// The ghost carries the base damage; its damage children apply the charges once.
+			inst.InitializeSpecialBullet(this.controllerTower,this._damage, BulletType.NORMAL);
 			// The ghost is removed after 5 seconds if it hits nothing.
 			inst.StartCoroutine(inst.BulletDecay(5.0f));
            

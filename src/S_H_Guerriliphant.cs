@@ -93,7 +93,8 @@ public class S_H_Guerriliphant : S_Unit {
 			inst.transform.localScale = Vector3.Scale(inst.transform.localScale, scale);
 			inst.bulletInfo = this.currentBulletInfo;
 			inst.GetComponent<Rigidbody2D>().velocity = this.attackDirection * this.projectileSpeed;
-			inst.InitializeBullet(this.controllerTower,this._damage, this.currentBulletInfo, BulletType.NORMAL);
+			// The ghost carries the base damage; the shot it spawns applies the charges once.
+			inst.InitializeSpecialBullet(this.controllerTower,this._damage, BulletType.NORMAL);
 			inst.StartCoroutine(inst.BulletDecay(5.0f));
 		}
 		else if (shotId == 1){

@@ -107,7 +107,8 @@ public class S_H_SpaceMonkey : S_Unit
 
             GameObject inst = Instantiate(bulletPrefab, transShotSpawn.position, Quaternion.identity) as GameObject;
             S_Shot_SpaceMonkey_Normal towder = inst.GetComponent<S_Shot_SpaceMonkey_Normal>();
-            towder.InitializeBullet(controllerTower, _damage, currentBulletInfo, BulletType.NORMAL);
+            // The shot carries the base damage; its damage children apply the charges once.
+            towder.InitializeSpecialBullet(controllerTower, _damage, BulletType.NORMAL);
             towder.bulletInfo = currentBulletInfo;
             towder.bulletType = BulletType.NORMAL;
             towder.StartCoroutine(towder.BulletDecay(10));

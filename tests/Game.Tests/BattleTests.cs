@@ -232,6 +232,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABattleOfManySwipesAndAReshuffleWithAColourTileKeepsOneTileInEachCell()
+        {
+            StartBattle();
+            Ai.stopAi = true;
+            WaitForFullBoard();
+            var tiles = Layout();
+            Object.Destroy(tiles[4, 2].gameObject);
+            Grid.SpawnNewTile(4, 2, TileType.CLEAR_COLOR, (ColorType)3); // the colour the layout has there
+            Grid.FillNow(null); // the board has no move left: every cell is cleared and filled again
+
+            var random = new System.Random(1);
+            for (int swipes = 0; swipes < 40; swipes++)
+            {
+                WaitForFullBoard();
+                var all = Enum.GetValues(typeof(TileType)).Cast<TileType>().Where(t => t != TileType.COUNT).SelectMany(Grid.GetPiecesOfType).ToList();
+                var moves = (from a in all from b in all
+                             where Math.Abs(a.XInfo - b.XInfo) + Math.Abs(a.YInfo - b.YInfo) == 1 && Grid.GetMatch(a, b.XInfo, b.YInfo) != null
+                             select (a, b)).ToList();
+                var (from, to) = moves[random.Next(moves.Count)];
+                Swipe(from, to);
+            }
+            WaitForFullBoard();
+            run.Wait(1f);
+
+            Assert.Equal(54, Object.FindObjectsOfType<S_Tile>().Length);
+        }
+
+        [Fact]
         public void ClearedTilesGiveEnergyAndOnlyTheHeroesOfTheirColourShots()
         {
             StartBattle();

@@ -300,6 +300,40 @@ namespace Game.Tests
             Assert.Equal(undying.MaxHealth, G_FormulaOne.HeroHp(undying.GetHeroCardFromCurrent().level, D_AllStaticDatas.GetHeroCardInfo(undying.heroId).baseStats.health) / 2);
             Assert.DoesNotContain("Exception", run.Log.ToString());
         }
+
+        [Fact]
+        public void TwoHeroesBeamedInTogetherHaveABarEach()
+        {
+            StartBattle(null, HeroId.SQUARREL);
+            run.WaitUntil(() => !Object.FindObjectOfType<C_Grid>().IsFilling, "the board's first fill and its bullets");
+            FreshField();
+            var card = G_FormulaOne.GenerateHeroCard(1, D_AllStaticDatas.GetHeroCardInfo(HeroId.SQUARREL));
+            var first = Tower(0).PlaceHero(card, 0);
+            Player.Step();
+            Player.Step();
+            Tower(0).PlaceHero(card, 1);
+            run.Wait(1.5f);
+            first.TakeDamage(100);
+            run.Wait(0.5f);
+
+            var bars = Object.FindObjectsOfType<S_HeroHealthBar>().Where(b => b.gameObject.activeInHierarchy).Select(b => b.sliderHeroHealthBar).ToList();
+            Assert.Equal(7, bars.Count);
+            Assert.Single(bars, b => b.value < b.maxValue);
+        }
+
+        [Fact]
+        public void AGhostHerosChargedNormalShotTakesItsChargesOnce()
+        {
+            StartBattle(null, HeroId.COMBATWOMBAT);
+            run.WaitUntil(() => !Object.FindObjectOfType<C_Grid>().IsFilling, "the board's first fill and its bullets");
+            var enemies = FreshField();
+            var wombat = Place(0, HeroId.COMBATWOMBAT, 0);
+
+            wombat.AddBullet(new BulletInfo(1), false);
+            run.WaitUntil(() => Hurt(enemies[0]), "the ghost's shot");
+
+            Assert.Equal(wombat.GetHeroCardFromCurrent().stats.damage * G_FormulaOne.GetBulletFinalDamage(1), enemies[0].MaxHealth - enemies[0].Health, 3);
+        }
     }
 
     /// <summary>The rules the specials and consumables rest on: stats modifiers and their stacking, damage with
