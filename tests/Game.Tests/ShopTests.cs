@@ -28,17 +28,16 @@ namespace Game.Tests
         public void PlusButtonsOpenTheShopPageAtTheGoldAndTheGemSection()
         {
             Start();
-            // The layout stand-in places nothing: stack the sections 800 apart, as the content's grid would.
             var content = (RectTransform)Content;
-            for (int i = 0; i < content.childCount; i++) ((RectTransform)content.GetChild(i)).anchoredPosition = new Vector2(0, -800 * i);
 
             Click("GemTab/+Button");
             Assert.True(Find("ShopButton").GetComponent<Toggle>().isOn);
             Assert.Equal(2, Find("Horizontal Scroll Snap").GetComponent<HorizontalScrollSnap>().CurrentPage);
-            Assert.Equal(-((RectTransform)Section("Gems")).anchoredPosition.y, content.anchoredPosition.y);
+            // The grid's cells of 100 and spacing of 700 stack heroes, chests, gold and gems 800 apart.
+            Assert.Equal(3 * 800 + 50, content.anchoredPosition.y);
 
             Click("GoldTab/+Button");
-            Assert.Equal(-((RectTransform)Section("Gold")).anchoredPosition.y, content.anchoredPosition.y);
+            Assert.Equal(2 * 800 + 50, content.anchoredPosition.y);
         }
 
         [Fact]
