@@ -269,14 +269,21 @@ public class C_PlayFabManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Claims a leaderboard prize by consuming its item on the server.
+    /// Claims a leaderboard prize by consuming its item on the server, then gives and saves its gold
+    /// or gems.
     /// </summary>
     public void GiveLeaderboardRewards(string itemInstanceId, Action onSuccess, Action onFail)
     {
         PlayFabClientAPI.ConsumeItem(new ConsumeItemRequest { ItemInstanceId = itemInstanceId, ConsumeCount = 1 },
             result =>
             {
-                C_PlayerManager.Instance.playerData.AllLeaderboardRewards.RemoveAll(r => r.rewardInstanceId == itemInstanceId);
+                D_PlayerData data = C_PlayerManager.Instance.playerData;
+                LeaderboardRewardInfo prize = D_AllStaticDatas.GetLeaderboardRewardInfo(data.AllLeaderboardRewards.Find(r => r.rewardInstanceId == itemInstanceId).rewardId);
+                if (prize.rewardType == RewardType.GOLD) data.PlayerGold += prize.rewardAmount;
+                else data.PlayerGems += prize.rewardAmount;
+                C_PlayerManager.Instance.SaveGoldAndGem(false);
+                if (MainMenuPanel.RefreshPlayerUI != null) MainMenuPanel.RefreshPlayerUI(false);
+                data.AllLeaderboardRewards.RemoveAll(r => r.rewardInstanceId == itemInstanceId);
                 if (onSuccess != null) onSuccess();
             },
             error =>

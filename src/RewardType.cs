@@ -4,6 +4,5 @@
 public enum RewardType
 {
     GOLD = 0,
-    GEM = 1,
-    CHEST = 2
+    GEM = 1
 }

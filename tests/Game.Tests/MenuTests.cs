@@ -155,6 +155,7 @@ namespace Game.Tests
             var alice = (JObject)server.Properties().Single().Value;
             alice["Statistics"] = new JObject { ["Trophy"] = 900 };
             alice["Inventory"] = new JArray { new JObject { ["ItemId"] = "LB_RANK_2", ["ItemInstanceId"] = "prize-1" } };
+            alice["Data"]["PlayerGem"] = "40";
             foreach (var (name, trophies) in new[] { ("Bob", 1500), ("Carol", 300), ("Dave", 2000), ("Erin", 1000) })
                 server["custom:" + name] = JObject.FromObject(new { PlayFabId = name, DisplayName = name, Statistics = new { Trophy = trophies } });
             File.WriteAllText(run.ServerFile, server.ToString());
@@ -175,6 +176,8 @@ namespace Game.Tests
             Assert.Equal("Rank 2 of the season: 300 gems", GameRun.TextAt("RewardSpawnPoint/LeaderboardRewardPrefab(Clone)/Description"));
             run.Click("LeaderboardRewardPrefab(Clone)/OKButton");
             run.WaitUntil(() => GameObject.Find("LeaderboardRewardPrefab(Clone)") == null, "the claimed prize to go");
+            Assert.Equal("340", GameRun.TextAt("MainMenuPanel/TopPanel/GemTab/Text"));
+            run.WaitUntil(() => (string)JObject.Parse(File.ReadAllText(run.ServerFile)).Properties().First().Value["Data"]["PlayerGem"] == "340", "the prize's gems saved");
             Assert.Empty((JArray)JObject.Parse(File.ReadAllText(run.ServerFile)).Properties().First().Value["Inventory"]);
         }
 
