@@ -1,6 +1,7 @@
-// Stand-in for the PlayFab game server: accounts, unique display names, user data, statistics and the
-// leaderboard ranked from them, inventory, and the game's cloud-script functions "UpdateTrophy" and
-// "UpdatePlayerPenalty"; kept in playfab-server.json under Application.persistentDataPath.
+// Stand-in for the PlayFab game server: accounts, unique display names of 3 to 25 characters, user
+// data, statistics and the leaderboard ranked from them, inventory, and the game's cloud-script
+// functions "UpdateTrophy" and "UpdatePlayerPenalty"; kept in playfab-server.json under
+// Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -105,6 +106,8 @@ namespace PlayFab
 		public static UpdateUserTitleDisplayNameResult UpdateDisplayName(string name)
 		{
 			var account = SignedIn();
+			if (name.Length < 3 || name.Length > 25)
+				throw new Refusal(400, "InvalidParams", "The display name must be 3 to 25 characters long");
 			if (Accounts.Values.Any(a => a != account && string.Equals(a.DisplayName, name, StringComparison.OrdinalIgnoreCase)))
 				throw new Refusal(400, "NameNotAvailable", "Name not available");
 			Store(() => account.DisplayName = name);

@@ -97,7 +97,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANameAnotherPlayerHoldsShowsUpdateNameFailedAndKeepsTheNameInput()
+        public void ATakenOrEmptyNameShowsUpdateNameFailedAndKeepsTheNameInput()
         {
             run.NewGuest("Alice");
             run.WaitForScreen("01_MainMenuScene");
@@ -108,6 +108,11 @@ namespace Game.Tests
             run.Wait(0.1f);
 
             Assert.Equal("Update name failed: Name not available", GameRun.TextAt("P_PopUpMessage/Content"));
+            run.Click("P_PopUpMessage/OKButton");
+            run.Type("NameInput", "");
+            run.Click("InputName/OKButton");
+            run.Wait(0.1f);
+            Assert.Equal("Update name failed: The display name must be 3 to 25 characters long", GameRun.TextAt("P_PopUpMessage/Content"));
             run.Click("P_PopUpMessage/OKButton");
             Assert.True(GameRun.Find("NameInput").activeInHierarchy);
             run.Type("NameInput", "Bob");
