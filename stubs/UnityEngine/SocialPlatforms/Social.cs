@@ -1,18 +1,12 @@
 // Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms): a local user that
-// signs in on a later frame; its id comes from the environment variable GAME_SOCIAL_USER
-// (default "local-user").
+// signs in on a later frame, or is refused when the environment variable GAME_SOCIAL_USER is set to an
+// empty value (no account signed in on the device).
 using System;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
@@ -20,19 +14,14 @@ namespace UnityEngine.SocialPlatforms
 
 	class LocalUser : ILocalUser
 	{
-		public string userName { get; private set; }
-		public string id { get; private set; }
 		public bool authenticated { get; private set; }
 
 		public void Authenticate(Action<bool> callback)
 		{
 			Later.Run(0f, () =>
 			{
-				id = Environment.GetEnvironmentVariable("GAME_SOCIAL_USER");
-				if (string.IsNullOrEmpty(id)) id = "local-user";
-				userName = id;
-				authenticated = true;
-				if (callback != null) callback(true);
+				authenticated = Environment.GetEnvironmentVariable("GAME_SOCIAL_USER") != "";
+				if (callback != null) callback(authenticated);
 			});
 		}
 	}
