@@ -149,7 +149,7 @@ namespace Game.Tests
             Start();
             Click(UnityEngine.Object.FindObjectsOfType<CollectionItemPrefab>()[0].gameObject);
 
-            Assert.Equal(new[] { "Jolly Bomb", "Drop on the enemy side", "25% of max HP", "Small area", "8s", "Common" },
+            Assert.Equal(new[] { "Jolly Bomb", "Drop on the enemy side", "50% of max HP", "Small area", "8s", "Common" },
                 new[] { "Name/Text", "Effects/Activation/Description", "Effects/DamagePower/Description", "Effects/AreaOfEffect/Description",
                     "Effects/Cooldown/Description", "Panel/RarityText" }.Select(p => GameRun.TextAt("ItemDetailPanel/" + p)));
             Assert.Null(GameObject.Find("ItemDetailPanel/Effects/Duration"));
