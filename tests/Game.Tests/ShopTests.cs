@@ -33,7 +33,7 @@ namespace Game.Tests
             Click("GemTab/+Button");
             Assert.True(Find("ShopButton").GetComponent<Toggle>().isOn);
             Assert.Equal(2, Find("Horizontal Scroll Snap").GetComponent<HorizontalScrollSnap>().CurrentPage);
-            // The grid's cells of 100 and spacing of 700 stack heroes, chests, gold and gems 800 apart.
+            // The grid's cells of 100 and spacing of 700 stack heroes, chests, gold and gems 800 apart, each at its cell's centre.
             Assert.Equal(3 * 800 + 50, content.anchoredPosition.y);
 
             Click("GoldTab/+Button");
