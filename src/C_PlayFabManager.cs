@@ -278,12 +278,13 @@ public class C_PlayFabManager : MonoBehaviour
             result =>
             {
                 D_PlayerData data = C_PlayerManager.Instance.playerData;
-                LeaderboardRewardInfo prize = D_AllStaticDatas.GetLeaderboardRewardInfo(data.AllLeaderboardRewards.Find(r => r.rewardInstanceId == itemInstanceId).rewardId);
+                LeaderboardRewardInfos claimed = data.AllLeaderboardRewards.Find(r => r.rewardInstanceId == itemInstanceId);
+                LeaderboardRewardInfo prize = D_AllStaticDatas.GetLeaderboardRewardInfo(claimed.rewardId);
                 if (prize.rewardType == RewardType.GOLD) data.PlayerGold += prize.rewardAmount;
                 else data.PlayerGems += prize.rewardAmount;
                 C_PlayerManager.Instance.SaveGoldAndGem(false);
                 if (MainMenuPanel.RefreshPlayerUI != null) MainMenuPanel.RefreshPlayerUI(false);
-                data.AllLeaderboardRewards.RemoveAll(r => r.rewardInstanceId == itemInstanceId);
+                data.AllLeaderboardRewards.Remove(claimed);
                 if (onSuccess != null) onSuccess();
             },
             error =>

@@ -60,15 +60,18 @@ namespace Game.Tests
             };
         }
 
+        /// <summary>The grid's tiles of every type.</summary>
+        static IEnumerable<S_Tile> AllTiles()
+        {
+            return Enum.GetValues(typeof(TileType)).Cast<TileType>().Where(t => t != TileType.COUNT).SelectMany(Grid.GetPiecesOfType);
+        }
+
         /// <summary>Normal tiles coloured (x + 2y) % 5 everywhere, which never puts three alike in a row or
         /// a column, then the given colours; the tiles by position.</summary>
         static S_Tile[,] Layout(params (int x, int y, ColorType color)[] colors)
         {
             var tiles = new S_Tile[9, 6];
-            foreach (TileType type in Enum.GetValues(typeof(TileType)))
-                if (type != TileType.COUNT)
-                    foreach (var tile in Grid.GetPiecesOfType(type))
-                        tiles[tile.XInfo, tile.YInfo] = tile;
+            foreach (var tile in AllTiles()) tiles[tile.XInfo, tile.YInfo] = tile;
             for (int x = 0; x < 9; x++)
                 for (int y = 0; y < 6; y++)
                 {
@@ -246,7 +249,7 @@ namespace Game.Tests
             for (int swipes = 0; swipes < 40; swipes++)
             {
                 WaitForFullBoard();
-                var all = Enum.GetValues(typeof(TileType)).Cast<TileType>().Where(t => t != TileType.COUNT).SelectMany(Grid.GetPiecesOfType).ToList();
+                var all = AllTiles().ToList();
                 var moves = (from a in all from b in all
                              where Math.Abs(a.XInfo - b.XInfo) + Math.Abs(a.YInfo - b.YInfo) == 1 && Grid.GetMatch(a, b.XInfo, b.YInfo) != null
                              select (a, b)).ToList();
