@@ -90,11 +90,17 @@ namespace Game.Tests
 
             Assert.Equal(new[] { "2", "605", "33", "6", "3/9", "+61", "+3", "-0", "In Use" }, Detail());
             Assert.False(GameRun.Find("HeroDetailPanel/Panel/UseButton").GetComponent<Button>().interactable);
+            Assert.Equal(new[] { "TabBody/DESCTab", "TypeBody/DescPanel" }, Tabs());
+            game.Click("HeroDetailPanel/Panel/TabBody/ATKTab");
+            Assert.Equal(new[] { "TabBody/ATKTab", "TypeBody/AtkPanel" }, Tabs());
+            game.Click("HeroDetailPanel/Panel/TabBody/ATKTab");
+            Assert.Equal(new[] { "TabBody/ATKTab", "TypeBody/AtkPanel" }, Tabs());
             game.Click("HeroDetailPanel/Panel/XButton");
 
             Click(Card(HeroId.SQUARREL).gameObject);
             Click(Card(HeroId.SQUARREL).transform.Find("Buttons/InfoButton").gameObject);
             Assert.Equal(new[] { "3", "484", "48", "5", "20/16", "+48", "+5", "-0", "Use" }, Detail());
+            Assert.Equal(new[] { "TabBody/DESCTab", "TypeBody/DescPanel" }, Tabs());
             game.Click("HeroDetailPanel/Panel/UseButton");
 
             Assert.Null(GameObject.Find("HeroDetailPanel"));
@@ -212,6 +218,14 @@ namespace Game.Tests
             return Texts(GameObject.Find("HeroDetailPanel"), "Panel/LevelText", "HPPart/HPAmount", "AttackPart/AttackAmount", "SpeedPart/SpeedAmount",
                 "Panel/HeroPart/EXPSlider/CardText", "HPPart/HPAmount/NextHPAmount", "AttackPart/AttackAmount/NextAttackAmount",
                 "SpeedPart/SpeedAmount/NextSpeedAmount", "Panel/UseButton/ButtonText");
+        }
+
+        /// <summary>The detail panel's tabs that are on, then the panels of its TypeBody that are shown.</summary>
+        static string[] Tabs()
+        {
+            var panel = GameObject.Find("HeroDetailPanel").transform.Find("Panel");
+            return new[] { "TabBody/ATKTab", "TabBody/SUPTab", "TabBody/DESCTab" }.Where(t => panel.Find(t).GetComponent<Toggle>().isOn)
+                .Concat(new[] { "TypeBody/AtkPanel", "TypeBody/SupPanel", "TypeBody/DescPanel" }.Where(p => panel.Find(p).gameObject.activeSelf)).ToArray();
         }
 
         static string[] Texts(GameObject go, params string[] paths)

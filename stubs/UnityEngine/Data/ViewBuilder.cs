@@ -97,8 +97,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		// A built-in Unity object field (GameObject, Transform, a UnityEngine(.UI) component) of a game script
-		// that the view leaves out holds a blank child named after the field, as a scene file would; a field
+		// A built-in Unity object field (GameObject, Transform, a UnityEngine(.UI) component) that a game script
+		// declares and the view leaves out holds a blank child named after the field, as a scene file would; a field
 		// the view sets to null, or one hidden from the inspector ([HideInInspector]), stays null.
 		void AddBlanks(Component c)
 		{
@@ -106,7 +106,7 @@ namespace UnityEngine
 			var entry = entries.Find(e => e.Key == (object)c).Value;
 			foreach (var f in SerializedFields.Of(c.GetType()))
 			{
-				if (!IsBlankable(f.FieldType) || f.GetValue(c) as Object != null || entry?[f.Name] != null || f.IsDefined(typeof(HideInInspector), true)) continue;
+				if (!IsBlankable(f.FieldType) || f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(c) as Object != null || entry?[f.Name] != null || f.IsDefined(typeof(HideInInspector), true)) continue;
 				var go = NewObject(f.Name, c.transform, c.transform is RectTransform || f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
 				Object value = f.FieldType == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(f.FieldType) ? (Object)go.transform : go.AddComponent(f.FieldType);
 				if (value is Component added && !(value is Transform)) SerializedFields.InitDefaults(added);

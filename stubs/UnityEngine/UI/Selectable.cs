@@ -1,6 +1,7 @@
-// Stand-in for Unity's Selectable, Button and Toggle (UnityEngine.UI): interactable state, pointer
-// handlers and their events; the press/highlight transitions are not drawn.
+// Stand-in for Unity's Selectable, Button, Toggle and ToggleGroup (UnityEngine.UI): interactable state,
+// pointer handlers and their events; the press/highlight transitions are not drawn.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -57,16 +58,36 @@ namespace UnityEngine.UI
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
 		[SerializeField] bool m_IsOn;
+		[SerializeField] ToggleGroup m_Group;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
-		/// <summary>Setting a different value raises onValueChanged.</summary>
+		public ToggleGroup group { get { return m_Group; } }
+
+		// A toggle joins its group once awake, so a panel that sets its tabs as it is enabled finds them all.
+		protected override void Awake()
+		{
+			base.Awake();
+			if (m_Group != null) m_Group.toggles.Add(this);
+		}
+
+		protected override void OnDestroy()
+		{
+			if (m_Group != null) m_Group.toggles.Remove(this);
+		}
+
+		/// <summary>Setting a different value raises onValueChanged. In a group, the one toggle on stays
+		/// on, and a toggle turned on first turns the group's other toggles off.</summary>
 		public bool isOn
 		{
 			get { return m_IsOn; }
 			set
 			{
 				if (m_IsOn == value) return;
+				if (!value && m_Group != null && !m_Group.toggles.Exists(t => t != this && t.isOn)) return;
 				m_IsOn = value;
+				if (value && m_Group != null)
+					foreach (var other in m_Group.toggles.ToArray())
+						if (other != this) other.isOn = false;
 				onValueChanged.Invoke(m_IsOn);
 			}
 		}
@@ -77,5 +98,11 @@ namespace UnityEngine.UI
 			if (!IsActive() || !IsInteractable()) return;
 			isOn = !isOn;
 		}
+	}
+
+	/// <summary>Keeps one of its toggles on (no switch-off); the toggles name it as their group.</summary>
+	public class ToggleGroup : UIBehaviour
+	{
+		internal readonly List<Toggle> toggles = new List<Toggle>();
 	}
 }
