@@ -98,7 +98,7 @@ public class C_ConsumableSelection : C_GameController {
 
         // When connected, both sides swap choices so each client also adds the opponent's card and
         // object; this needs the matchmaking manager.
-        if (PhotonNetwork.connectionState == ConnectionState.Connected) {
+        if (PhotonNetwork.connectionState == ConnectionState.Connected && matchmakingManager != null) {
             matchmakingManager.ReportChoosenConsumable(chosenType);
 
             yield return StartCoroutine(matchmakingManager.IEnAddOtherConsumable());
