@@ -91,12 +91,12 @@ public class C_LauncherScreenManager : C_ScreenManager
                 Debug.LogWarning("No login session of this type found....");
                 _sceneName = "LoginScreen";
 
-                // An unknown session type switches scene straight away, yet LoggingIn still
-                // follows and waits on the login flag.
+                // An unknown session type goes straight to the login screen without waiting on
+                // the login flag.
                 StartCoroutine(C_GameManager.Instance.SwitchScene(_sceneName,
                     new LoadingTransitionInfo(LoadingTransitionType.FADE_IMAGE, 1f),
                     C_GameManager.Instance.FakeLoad(0, 0.5f, 1f), GetServerTime()));
-                break;
+                yield break;
         }
 
         yield return StartCoroutine(LoggingIn());
