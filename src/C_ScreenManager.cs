@@ -23,7 +23,7 @@ public abstract class C_ScreenManager : MonoBehaviour
     {
         foreach (var controller in gameControllers)
         {
-            if (controller.GetType() == typeof(T))
+            if (controller != null && controller.GetType() == typeof(T))
             {
                 return (T) System.Convert.ChangeType(controller, typeof(T));
             }
