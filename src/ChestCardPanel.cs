@@ -38,18 +38,19 @@ public class ChestCardPanel : BasePanel {
         for(int i = 0;i<numcard;i++)
         {
 
-            Instantiate(Prefab, gameObject.transform, false);
-            Prefab.GetComponent<Image>().sprite = HeroCard;
-            amount = Prefab.transform.FindChild("Text").GetComponent<Text>();
-            Prefab.GetComponent<RectTransform>().localScale = Vector3.one;
+            GameObject card = Instantiate(Prefab, gameObject.transform, false);
+            card.GetComponent<Image>().sprite = HeroCard;
+            amount = card.transform.FindChild("Text").GetComponent<Text>();
+            card.GetComponent<RectTransform>().localScale = Vector3.one;
             amountnum = chestsystem.reward.heroget[i].count;
             amount.text = amountnum.ToString();
             // Waits half a second between cards so they appear in sequence.
             yield return new WaitForSeconds(.5f);
         }
         // After the hero cards, one more card shows the gold amount.
-        Instantiate(Prefab, gameObject.transform, false);
-        Prefab.GetComponent<RectTransform>().localScale = Vector3.one;
+        GameObject goldCard = Instantiate(Prefab, gameObject.transform, false);
+        goldCard.GetComponent<RectTransform>().localScale = Vector3.one;
+        amount = goldCard.transform.FindChild("Text").GetComponent<Text>();
         amountnum = chestsystem.reward.goldamount;
         amount.text = amountnum.ToString();
     }
