@@ -148,7 +148,8 @@ public class CurrentCardPrefab : MonoBehaviour {
     }
 
     private void RefreshLocalizedUI() {
-        LevelText.text = C_LocalizationManager.instance.GetLocalizeLevel() + " " + thisSavedInfo.heroLevel;
+        if (thisSavedInfo != null)
+            LevelText.text = C_LocalizationManager.instance.GetLocalizeLevel() + " " + thisSavedInfo.heroLevel;
     }
 
     private void OnSelfButton() {
@@ -161,7 +162,7 @@ public class CurrentCardPrefab : MonoBehaviour {
 
         // A level 0 hero stops after the move request, with no selection highlight or info
         // buttons.
-        if (thisSavedInfo.heroLevel == 0) {
+        if (thisSavedInfo == null || thisSavedInfo.heroLevel == 0) {
             return;
         }
 
