@@ -153,7 +153,11 @@ public class D_PlayerData {
 			playerExperience = customPlayerData.playerExperience,
 			playerTrophies = customPlayerData.playerTrophies,
 			playerName = customPlayerData.playerName,
-			playerDeck = customPlayerData.playerDeck
+			playerDeck = customPlayerData.playerDeck,
+			heroCollection = customPlayerData.heroCollection,
+			chestCollection = customPlayerData.chestCollection,
+			crownChest = customPlayerData.crownChest,
+			consumableCollection = customPlayerData.consumableCollection
 		};
 
 		_playerGold = _pDataContainer.playerGold;
@@ -164,9 +168,8 @@ public class D_PlayerData {
 		_playerName = _pDataContainer.playerName;
 
 		_playerAllHeroes = new PD_AllHeroCollections();
-		// The copy container above only carries gold, gems, experience, trophies, name and deck,
-		// so the hero, chest, crown and consumable collections read below come from the fresh
-		// container rather than the one passed in.
+		// The copy container above carries gold, gems, experience, trophies, name, deck and the
+		// hero, chest, crown and consumable collections read below from the one passed in.
 		int lHeroCount = _pDataContainer.heroCollection.heroCollections.Length;
 		for (int i = 0; i < lHeroCount; i++) {
 			_playerAllHeroes.allHeroCollections.Add(_pDataContainer.heroCollection.heroCollections[i]);
