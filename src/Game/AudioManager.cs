@@ -54,9 +54,9 @@ namespace Game
 
 		public void PlayMusic(string name, bool loop){
 			// Asking for the clip that is already assigned does nothing, so the music carries on
-			// instead of restarting. This also holds after StopMusic, because Stop leaves the clip
-			// assigned.
-			if (LoopAudioSource == null || name == null || (LoopAudioSource.clip != null && LoopAudioSource.clip.name == name))
+			// instead of restarting. After StopMusic the clip stays assigned but is not playing, so
+			// it starts again.
+			if (LoopAudioSource == null || name == null || (LoopAudioSource.isPlaying && LoopAudioSource.clip != null && LoopAudioSource.clip.name == name))
 				return;
 
 			AudioClip tempClip = Resources.Load<AudioClip>(GameDefine.AudioDefine.PATH_MUSIC + name);
@@ -104,8 +104,8 @@ namespace Game
 			if (audioSource)
 			{
 				audioSource.clip = tempClip;
-				// Resets to 1 on every play, replacing the setting-based volume from init.
-				audioSource.volume = 1;
+				// Applies the setting-based volume on every play.
+				audioSource.volume = GameDefine.Settings.AudioVolume;
 				audioSource.Play();
 			}
 			return audioSource;
@@ -131,7 +131,7 @@ namespace Game
 			}
 			SoundAudioSource.Add(audioSource);
 
-			audioSource.volume = 1f;
+			audioSource.volume = GameDefine.Settings.AudioVolume;
 			audioSource.Play();
 			return audioSource;
 		}
@@ -166,14 +166,14 @@ namespace Game
 			if (source == null || source.clip == null) {
 				return;
 			}
-			// For example, value 0.5 with AudioVolume 0.5 gives 1.0.
-			source.volume = value/GameDefine.Settings.AudioVolume;
+			// For example, value 0.5 with AudioVolume 0.5 gives 0.25.
+			source.volume = value*GameDefine.Settings.AudioVolume;
 		}
 
 		public void ChangeAllAudioVolume(float value)
 		{
 			// All three setters write the same shared AudioVolume, so the last call decides what
-			// ChangeAudioVolume divides by.
+			// ChangeAudioVolume scales by.
 			GameDefine.Settings.AudioVolume = value;
 			
 			LoopAudioSource.volume = GameDefine.Settings.AudioVolume;
