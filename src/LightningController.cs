@@ -42,6 +42,13 @@ public class LightningController : MonoBehaviour
                 }
             }
 
+            if (ini == null)
+            {
+                // No usable tiles are left, so this segment finishes the whole chain.
+                StartCoroutine(Clear());
+                return;
+            }
+
             GameObject lightning = Instantiate(Resources.Load<GameObject>("LightingGod"));
             lightning.transform.position = new Vector3(GoalPos.x, GoalPos.y, -2);
 
