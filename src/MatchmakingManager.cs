@@ -420,6 +420,8 @@ public class MatchmakingManager : Photon.PunBehaviour
         string[] splitStr = _consumableInfo.Split('|');
         for (int i = 0; i < splitStr.Length; i++)
         {
+            if (string.IsNullOrEmpty(splitStr[i]))
+                continue;
             consumableInfo.Add(JsonUtility.FromJson<ConsumablesInfo>(splitStr[i]));
         }
 
