@@ -86,7 +86,7 @@ public class OldMainMenuPanel : BasePanel
     {
         Debug.Log("Start Game");
         animator.SetTrigger("NextTrigger");
-        yield return new WaitForSeconds(gameObject.transform.FindChild("OoglyLoading").GetComponent<Animator>().GetCurrentAnimatorClipInfo(0).Length);
+        yield return new WaitForSeconds(gameObject.transform.FindChild("OoglyLoading").GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
     }
 
     private System.Collections.IEnumerator TestingLoadingBar()

@@ -72,7 +72,8 @@ namespace UnityEngine
 
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
 		{
-			return state.Length == 0 ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo() };
+			if (state.Length == 0) return new AnimatorClipInfo[0];
+			return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state, length = current != null ? current.length : 0f } } };
 		}
 
 		/// <summary>Unity's name hash (CRC-32 of the name).</summary>
@@ -399,6 +400,7 @@ namespace UnityEngine
 
 	public struct AnimatorClipInfo
 	{
+		public AnimationClip clip { get; internal set; }
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
