@@ -88,8 +88,9 @@ public class S_BattleBattery : S_TowerObject
 
         // Turns off the collider so the destroyed battery stops taking hits.
         GetComponent<BoxCollider2D>().enabled = false;
-        // Throws if Initialize got no indicator, since _batteryIndicator stays null.
-        _batteryIndicator.GetComponent<S_BatteryIndicator>().OnBatteryDestroyed();
+        // Skipped if Initialize got no indicator, since _batteryIndicator stays null.
+        if (_batteryIndicator != null)
+            _batteryIndicator.GetComponent<S_BatteryIndicator>().OnBatteryDestroyed();
 
         if (OnBatteryDestroyed != null)
         {
@@ -177,9 +178,9 @@ public class S_BattleBattery : S_TowerObject
         // Damage is subtracted as a negative increment so the value event fires once.
         IncrementBatteryValue(damage * -1f);
 
-        if (damage != 0)
+        if (damage != 0 && OnBatteryTakeDamage != null)
         {
-            // Invoked without a null check, so it throws if no indicator subscribed.
+            // Invoked only when a handler, such as the indicator, has subscribed.
             OnBatteryTakeDamage(this, new DamageInfo(damage, this, isCritical));
         }
 
