@@ -107,6 +107,12 @@ public class S_BattlePlatformIndicator : MonoBehaviour
 
     public void ResetBarValue()
     {
+        if (barLerpRoutine != null)
+        {
+            StopCoroutine(barLerpRoutine);
+            barLerpRoutine = null;
+        }
+
         if (fillImage != null)
         {
             fillImage.fillAmount = 0;
@@ -123,7 +129,7 @@ public class S_BattlePlatformIndicator : MonoBehaviour
         }
             
         // Ends once fill is within precision of the target; it never lowers the fill.
-        while (fillImage.fillAmount <= value - barLerpPrecision)
+        while (fillImage.fillAmount < value - barLerpPrecision)
         {
             fillImage.fillAmount = Mathf.Lerp(fillImage.fillAmount, value, barLerpSpeed * Time.deltaTime);
             yield return null;
