@@ -37,8 +37,7 @@ public class S_ConObj_TheClaw_Hook : MonoBehaviour
     {
         // original size
         float originY = this.transform.position.y;
-        // startY already includes originY and is added to y again, so the start height is 2 ×
-        // originY + startingOffsetY.
+        // startY already includes originY, so it is the absolute start height.
         float startY = originY + startingOffsetY;
         float targetY = this.transform.position.y + pullYDistance;
         // Keeps the hook-to-unit offset so the unit follows the hook without snapping to its
@@ -47,7 +46,7 @@ public class S_ConObj_TheClaw_Hook : MonoBehaviour
         Vector3 targetOriginPos = _targetUnit.transform.position;
 
         Vector3 tempPos = this.transform.position;
-        tempPos.y += startY;
+        tempPos.y = startY;
         this.transform.position = tempPos;
 
         // animate down
@@ -105,7 +104,7 @@ public class S_ConObj_TheClaw_Hook : MonoBehaviour
         Vector3 targetOriginPos = _targetUnit.transform.position;
 
         Vector3 tempPos = this.transform.position;
-        tempPos.y += startY;
+        tempPos.y = startY;
         this.transform.position = tempPos;
 
         // animate down
