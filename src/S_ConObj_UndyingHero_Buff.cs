@@ -26,10 +26,12 @@ public class S_ConObj_UndyingHero_Buff : MonoBehaviour
 
     private void Update()
     {
-        if( Input.GetKeyDown(KeyCode.Y))
+#if UNITY_EDITOR
+        if (_heroInst != null && Input.GetKeyDown(KeyCode.Y))
         {
             _heroInst.TakeDamage(1000, true);
         }
+#endif
     }
     private void Start()
     {
