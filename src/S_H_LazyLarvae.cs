@@ -23,6 +23,7 @@ public class S_H_LazyLarvae : S_Unit
 	void Update()
 	{
 		// Debug keys that fire, support and attack specials directly from the keyboard.
+#if UNITY_EDITOR
 		if (Input.GetKeyDown(KeyCode.O))
 		{
 			AddBullet (new BulletInfo (1), true);
@@ -38,6 +39,7 @@ public class S_H_LazyLarvae : S_Unit
 		{
 			ActivateAttackSpecial ();
 		}
+#endif
 	}
 
 	public override void SpecificInitializeUnit ()
