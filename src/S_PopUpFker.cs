@@ -28,8 +28,6 @@ public class S_PopUpFker : MonoBehaviour
         float resultOffset = rect.anchoredPosition.x + RESULT_XPOS_OFFSET;
         Vector2 targetOffset = rect.anchoredPosition;
 
-        rect.sizeDelta = targetSize;
-
         // Runs until both the offset and the scale reach their targets exactly.
         while( rect.anchoredPosition.x != resultOffset || rect.localScale != resultSize )
         {
@@ -53,8 +51,6 @@ public class S_PopUpFker : MonoBehaviour
         // Dividing by the same factor undoes a PopUp scale; the position is left as it is.
         Vector3 resultSize = rect.localScale / RESULT_SCALE;
         Vector3 targetSize = rect.localScale;
-
-        rect.sizeDelta = targetSize;
 
         while( rect.localScale != resultSize )
         {
