@@ -39,9 +39,9 @@ public class S_Tile_Clearable : MonoBehaviour
 	private IEnumerator ClearCoroutine()
 	{
 		Animator animator = GetComponent<Animator>();
-		// animator is used here before the null check below, so a tile without an Animator throws
-		// and the else branch is never reached.
-		animator.enabled = true;
+		// animator is optional; a tile without an Animator is destroyed in the else branch below.
+		if (animator)
+			animator.enabled = true;
 		if (Locator.AudioManager != null)
 		{
 			Locator.AudioManager.PlaySound(GameDefine.AudioDefine.SOUND_SFX_Tile_Move);
