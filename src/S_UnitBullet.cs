@@ -59,9 +59,10 @@ public class S_UnitBullet : S_TowerObject {
 		this.controllerTower = controllerTower;
 		this.type = type;
 
-		// With no info, shotDamage and isCritical keep their serialized values.
+		// With no info, the base damage is used uncharged and isCritical keeps its serialized value.
 		if(info == null)
 		{
+			shotDamage = baseDamage;
 			return;
 		}
 
