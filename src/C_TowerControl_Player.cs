@@ -849,6 +849,7 @@ public class C_TowerControl_Player : C_TowerControl {
     #endregion
     void Update()
     {
+#if UNITY_EDITOR
 		if(Input.GetKeyDown(KeyCode.V))
 		{
 			controllerTower.DistributeSpecialBullets (HeroType.HERO_TYPE_ATTACKER, 5);
@@ -862,5 +863,6 @@ public class C_TowerControl_Player : C_TowerControl {
 				unit.ActivateSpecial (false);
 			}
 		}
+#endif
 	}
 }
