@@ -112,11 +112,13 @@ public class MainMenuPanel : BasePanel
 
     private void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.B))
         {
             C_PlayerManager.Instance.playerData.PlayerExperience += 10000;
             InitPlayerInfoUI(GoldText, GemText, ExpText, ExpSlider);
         }
+#endif
     }
 
 
