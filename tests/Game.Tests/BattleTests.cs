@@ -430,6 +430,8 @@ namespace Game.Tests
             run.WaitUntil(() => Object.FindObjectOfType<C_BattleResult>() != null && Object.FindObjectOfType<C_BattleResult>().confirmButton.activeSelf, "the confirm button");
             Assert.Equal("2", GameRun.TextAt("ScoreLeft"));
             Assert.Equal("0", GameRun.TextAt("ScoreRight"));
+            var result = Object.FindObjectOfType<C_BattleResult>();
+            Assert.Equal(result.playerRightResultBoard.GetComponent<RectTransform>().sizeDelta, result.playerLeftResultBoard.GetComponent<RectTransform>().sizeDelta);
             Assert.Equal(trophies + 20, Data.PlayerTrophies);
             Assert.Equal(gold + G_FormulaOne.GetGoldRewardForWinMatch(C_PlayerManager.Instance.PlayerLevel), Data.PlayerGold);
             Assert.Equal(crowns + 2, Data.CrownChestCounter);

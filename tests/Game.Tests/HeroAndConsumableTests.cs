@@ -178,6 +178,13 @@ namespace Game.Tests
             EnemyBattery(1).TakeDamage(50);
             EnemyBattery(1).TakeDamage(50);
             Assert.Equal(1, Tower(0).GetPlayerCoreGain());
+
+            // A hero that leaves while its bar still fills leaves the bar empty.
+            Place(0, HeroId.SQUARREL, 0).AddSpecialBullet(new BulletInfo(10));
+            run.Wait(0.2f);
+            Tower(0).RemoveHero(0);
+            run.Wait(0.5f);
+            Assert.Equal(0f, Tower(0).battlePlatforms[0].platformIndicator.fillImage.fillAmount);
             Assert.DoesNotContain("Exception", run.Log.ToString());
         }
 

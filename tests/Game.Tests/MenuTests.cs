@@ -124,6 +124,10 @@ namespace Game.Tests
             run.Click("SettingPanel/Panel/GoogleConnectToggle");
             run.WaitForScreen("LoginScreen");
             Assert.False(PlayerPrefs.HasKey("CurrentLoginSession"));
+
+            // Signing in again brings back the menu's music, which the sign-out stopped.
+            LogIn();
+            Assert.True(Locator.AudioManager.LoopAudioSource.isPlaying);
         }
 
         [Fact]
