@@ -95,11 +95,11 @@ public class LightningController : MonoBehaviour
             Destroy(recycles[i].gameObject);
         }
 
-        LightningGlow[] tt = FindObjectsOfType<LightningGlow>();
+        LightningGlow[] glows = FindObjectsOfType<LightningGlow>();
 
-        for (int i = 0; i < tt.Length; i++)
+        for (int i = 0; i < glows.Length; i++)
         {
-            Destroy(tt[i].gameObject);
+            Destroy(glows[i].gameObject);
         }
 
         // Destroy takes effect at the end of the frame, so the lines below still run.
