@@ -128,7 +128,7 @@ public class C_ConsumableSelection : C_GameController {
             consumableCard.Initialize(controllerPlayer.towerId, controllerPlayer);
             consumableCard.InitCard(consumableSelection.currentSelectedFrame.consumableInfo);
 
-            yield return StartCoroutine(MoveSelectedToSlot((RectTransform)consumableCard.GetComponent<RectTransform>()));
+            yield return StartCoroutine(MoveSelectedToSlot(consumableCard.GetComponent<RectTransform>()));
 
             consumableCard.SetCardState(true);
             consumableCard.CardFirstReady();
