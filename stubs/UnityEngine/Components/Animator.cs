@@ -73,7 +73,7 @@ namespace UnityEngine
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
 		{
 			if (state.Length == 0) return new AnimatorClipInfo[0];
-			return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state, length = current != null ? current.length : 0f } } };
+			return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state, length = Info().length } } };
 		}
 
 		/// <summary>Unity's name hash (CRC-32 of the name).</summary>
