@@ -35,9 +35,6 @@ public class S_Tutorial_Five : S_Tutorial
     public override IEnumerator InitializeController()
     {
         anim = GetComponent<Animator>();
-        // Listener removes itself on first click, so the cancel button advances the tutorial only
-        // once.
-        canceller.onClick.AddListener(OnFirstCancel);
         yield break;
     }
 
@@ -132,6 +129,9 @@ public class S_Tutorial_Five : S_Tutorial
     public void OnPhaseOneEnd()
     {
         anim.SetBool("FingerPop", true);
+        // Hooked once phase one has ended and removed on the first click, so the cancel button
+        // advances the tutorial only once.
+        canceller.onClick.AddListener(OnFirstCancel);
     }
 
     public void OnFirstCancel()

@@ -40,7 +40,6 @@ public class S_Tutorial_Four : S_Tutorial
     public override IEnumerator InitializeController()
     {
         anim = GetComponent<Animator>();
-        canceller.onClick.AddListener(OnFirstCancel);
         yield break;
     }
 
@@ -117,6 +116,7 @@ public class S_Tutorial_Four : S_Tutorial
     public void OnPhaseOneEnd()
     {
         anim.SetBool("FingerPop", true);
+        canceller.onClick.AddListener(OnFirstCancel);
     }
 
     public void OnFirstCancel()

@@ -38,8 +38,6 @@ public class S_Tutorial_Two : S_Tutorial {
     public override IEnumerator InitializeController()
     {
         anim = GetComponent<Animator>();
-        // Hooked at initialization, so the first tap advances even before TutorialRoutine has run.
-        canceller.onClick.AddListener(OnFirstCancel);
         yield break;
     }
 
@@ -101,6 +99,8 @@ public class S_Tutorial_Two : S_Tutorial {
     public void OnPhaseOneEnd()
     {
         anim.SetBool("FingerPop", true);
+        // Hooked only once phase one has ended, so an earlier tap does nothing.
+        canceller.onClick.AddListener(OnFirstCancel);
     }
 
     public void OnFirstCancel()

@@ -157,6 +157,9 @@ namespace Game.Tests
         public void TutorialTwoGuidesTwoSwipesAndSquarrelAgainstTheEnemysThenWaitsForTheSpecial()
         {
             TutorialBattle(2);
+            // A tap while the board still fills does not skip the first phase.
+            run.WaitUntil(() => Grid != null && Grid.IsFilling, "the first fill");
+            Cancel();
             AfterClip("Phase_1");
             Cancel();
             AfterClip("Phase_2");
