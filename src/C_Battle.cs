@@ -424,12 +424,11 @@ public class C_Battle : C_GameController
 	#region EndBattle
 	private void LeftWonData(BattleResult result)
 	{
-		// The gold reward is computed from the level derived from player experience and stored on
-		// the result before the Instance null check below.
-		result.reward.coinGain = G_FormulaOne.GetGoldRewardForWinMatch(D_AllStaticDatas.ExpToLevel(C_PlayerManager.Instance.playerData.PlayerExperience));
-
 		if (C_PlayerManager.Instance != null)
 		{
+			// The gold reward is computed from the level derived from player experience and stored
+			// on the result.
+			result.reward.coinGain = G_FormulaOne.GetGoldRewardForWinMatch(D_AllStaticDatas.ExpToLevel(C_PlayerManager.Instance.playerData.PlayerExperience));
 			C_PlayerManager.Instance.RecheckCrownAvailable();
 			C_PlayerManager.Instance.playerData.CrownChestCounter += result.playerLeft.coreGain;
 			C_PlayerManager.Instance.playerData.PlayerTrophies += result.reward.trophyGain;
@@ -625,8 +624,10 @@ public class C_Battle : C_GameController
 		if (battleBoardData.ContainsTag("tutorial")) {
 			tutorialId++;
 
-			C_PlayerManager.Instance.playerData.TutorialProgress = tutorialId;
-			C_PlayerManager.Instance.SaveTutorialProgress(false);
+			if (C_PlayerManager.Instance != null) {
+				C_PlayerManager.Instance.playerData.TutorialProgress = tutorialId;
+				C_PlayerManager.Instance.SaveTutorialProgress(false);
+			}
 		}
 
 		if(C_PlayerManager.Instance != null) {
