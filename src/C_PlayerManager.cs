@@ -1163,10 +1163,10 @@ public class C_PlayerManager : MonoBehaviour
                 if (showLoading)
                 {
                     SetActiveUpdateLoading(false);
-                    if (successCallback != null)
-                    {
-                        successCallback();
-                    }
+                }
+                if (successCallback != null)
+                {
+                    successCallback();
                 }
             }, () =>
             {
@@ -1189,11 +1189,6 @@ public class C_PlayerManager : MonoBehaviour
 	public void SaveGameProgress(bool showLoading)
 	{
 		Debug.Log("Saving this game progress..");
-		
-		if (showLoading)
-		{
-			SetActiveUpdateLoading(true);
-		}
 
         if (C_PlayFabManager.Instance.testMode)
         {
@@ -1201,6 +1196,11 @@ public class C_PlayerManager : MonoBehaviour
         }
         else
         {
+            if (showLoading)
+            {
+                SetActiveUpdateLoading(true);
+            }
+
             C_PlayFabManager.Instance.UpdatePlayerData(new Dictionary<string, string>
             {
                 {"IsGameFinished", Instance.playerData.GameFinished.ToString()},
