@@ -90,9 +90,9 @@ public class C_TowerControl_Player : C_TowerControl {
             controllerBattleHand.OnBattleCardUnSelected(_currentBattleCard.handId);
         }
 
+        _currentBattleCard = battleCard;
         if(battleCard != null)
         {
-            _currentBattleCard = battleCard;
             _currentBattleCard.anim.SetBool("Selected", true);
 
             controllerBattleHand.OnBattleCardSelected(_currentBattleCard.handId);
