@@ -79,8 +79,8 @@ public class S_ConObj_TheClaw : S_Consumable
         }
         else
         {
-            // With no free platform the unit stays immune and stunned and this object is not
-            // destroyed.
+            // With no free platform the hook still pulls the unit away; this object is done.
+            Destroy(this.gameObject);
             yield break;
         }
 

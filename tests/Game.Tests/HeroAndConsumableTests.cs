@@ -220,6 +220,9 @@ namespace Game.Tests
             // An immune enemy hero (as one webbed, or grabbed by another claw) is left alone too.
             (ConsumableType.THE_CLAW, new Vector3(5.5f, 0.1f), () => { Tower(1).battlePlatforms[2].Unit.SetUnitImmunity(true); return new object[0]; }, 1.7f,
                 (mine, e) => Assert.True(e[2] != null && Tower(0).unitList.Count == 1, "the claw leaves an immune enemy hero alone")),
+            // With every own platform taken the hook still pulls the enemy hero away, and the claw goes.
+            (ConsumableType.THE_CLAW, new Vector3(5.5f, 0.1f), () => { for (int p = 1; p < 5; p++) Place(0, HeroId.SQUARREL, p); return new object[0]; }, 1.7f,
+                (mine, e) => Assert.True(e[2] == null && Object.FindObjectOfType<S_ConObj_TheClaw>() == null, "the claw with no free platform goes")),
             (ConsumableType.UNDYING_HERO, new Vector3(-5.5f, -2f), () => new object[] { new UndyingHeroInitInfo { platformId = 4,
                     allHeroesInHand = new List<HeroId> { HeroId.SPACEMONKEY, HeroId.PONYTALE }, heroId = new[] { 0, 1 }, heroLevel = new[] { 1, 1 } } }, 0.2f,
                 (mine, e) =>
