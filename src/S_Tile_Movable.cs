@@ -135,14 +135,14 @@ public class S_Tile_Movable : MonoBehaviour {
                 }
                 // Restores the rest position so a bounce cut short never leaves the tile lifted.
                 tile.transform.position = startPos;
-
-                // Cleared before the callback, which may start the next slide; otherwise that
-                // slide looks idle and a bounce could stop it before it reports its landing.
-                isMoving = false;
-
-                // Invoke the callback if it exists
-                if(tile.OnTileDropEnd != null) tile.OnTileDropEnd(tile);
             }
+
+            // Cleared before the callback, which may start the next slide; otherwise that
+            // slide looks idle and a bounce could stop it before it reports its landing.
+            isMoving = false;
+
+            // Invoke the callback if it exists
+            if(tile.OnTileDropEnd != null) tile.OnTileDropEnd(tile);
         }
     #endregion
 }
