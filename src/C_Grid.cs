@@ -1053,7 +1053,8 @@ public class C_Grid : C_GameController
 
             // During the first fill, custom board data is fed in from the bottom up. Call n reads
             // row yDim - n - 1, so with yDim = 6 the first call reads row 5 and the sixth reads
-            // row 0. Obstacles are skipped here because StartGrid has already placed them.
+            // row 0. Obstacles are skipped here because StartGrid has already placed them, and a
+            // custom tile drops in only where the top cell is empty, as a random one does.
             if (_firstFill)
             {
                 var useCustomData = customGridData.CustomDataExist();
@@ -1063,7 +1064,8 @@ public class C_Grid : C_GameController
                     if(tileData.x != -1)
                     {
                         if (tileData.type != TileType.OBSTACLE_BREAKABLE
-                            && tileData.type != TileType.OBSTACLE_UNBREAKABLE)
+                            && tileData.type != TileType.OBSTACLE_UNBREAKABLE
+                            && outTile.TypeInfo == TileType.EMPTY)
                         {
                             // break tile in grid
                             Destroy(outTile.gameObject);
@@ -1985,7 +1987,7 @@ public class C_Grid : C_GameController
             for (int j = 0; j < yDim; j++)
             {
                 if (tiles[i, j].TypeInfo == _type
-                    && !tiles[i, j])
+                    && tiles[i, j])
                     tileList.Add(tiles[i, j]);
             }
         }
